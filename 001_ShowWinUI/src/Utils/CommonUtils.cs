@@ -1,0 +1,6 @@
+namespace ShowWinUI.Utils
+{
+    internal class CommonUtils
+    {
+    }
+}

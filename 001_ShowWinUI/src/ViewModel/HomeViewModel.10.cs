@@ -1,0 +1,323 @@
+using Microsoft.UI;
+using Microsoft.UI.Dispatching;
+using Microsoft.UI.Windowing;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Media;
+using Microsoft.Web.WebView2.Core;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using Windows.Storage;
+using Windows.Storage.Pickers;
+using Evdeza.Logging;
+using ShowWinUI.JavaUtils;
+using ShowWinUI.Model;
+using ShowWinUI.Service;
+using ShowWinUI.Util;
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.IO.Pipes;
+using System.Linq;
+using System.Net.Http;
+using System.Net.NetworkInformation;
+using System.Text.Json;
+using System.Threading.Tasks;
+using WebView2 = Microsoft.UI.Xaml.Controls.WebView2;
+using Windows.ApplicationModel;
+using Windows.ApplicationModel.Activation;
+using Windows.ApplicationModel.DataTransfer;
+using Windows.Foundation;
+using Windows.Graphics.Capture;
+using Windows.Graphics.Display;
+using Windows.Services.Store;
+using Windows.Storage.Streams;
+using WinRT.Interop;
+using ShowWinUI.Base;
+using ShowWinUI.Constants;
+using Windows.System;
+using static System.Net.Mime.MediaTypeNames;
+
+namespace ShowWinUI.ViewModel
+{
+    public partial class HomeViewModel : BaseClass
+    {
+        private async Task ImportToPptxConversion(bool nativeImport, bool isJson, StorageFile storageFile, string passwordParam, bool importMenuClicked, bool openWithFile, string filePath, bool isCloudImport)
+        {
+            try
+            {
+                StorageFile? storageFile2 = nativeImport ? await GetStorageFileAsync(storageFile) : null;
+
+                // The picker returned nothing, so there is nothing to convert.
+                if (nativeImport && storageFile2 == null)
+                {
+                    PostMessageForImportingStatus("FileNotChosen", "");
+                    Logger.Error(LogManager.GetCallerInfo(), "Picker opened, but no file was selected");
+                    return;
+                }
+
+                // The temp folders are prepared before either branch, because both the converter
+                // output and the file-association copy are written into them.
+                var (fileAssocFolder, importConvertedFolder, importUserFolder) = await PrepareTempFoldersAsync();
+
+                if (nativeImport && storageFile2 != null)
+                {
+                    string passwordToUse = await ResolvePasswordAsync(storageFile2, passwordParam);
+                    // The sentinel value means the user closed the password popup, so the import
+                    // stops without posting any status.
+                    if (passwordToUse == IsImportPasswordPopUpClosed)
+                        return;
+
+                    PostMessageForImportingStatus("Converting", storageFile2.DisplayName);
+                    // Switches to the home tab so the conversion status is shown there.
+                    GoToHomeTab(@"");
+
+                    // The Java converter's exit code selects the branch: 0 success, 1 conversion
+                    // failure, 2 password needed or wrong, 108 native error; any other code falls
+                    // through without a status message.
+                    var (outputFile, exitCode) = await JavaExecutor.RunJarAsync(storageFile2.Path, importConvertedFolder.Path, storageFile2.DisplayName, isJson, passwordToUse, importUserFolder.Path);
+
+                    if (exitCode == 0)
+                    {
+                        // The converted file is read back through the virtual host mapped to
+                        // VirtualHostFolder, so the editor loads it by URL and not by a local
+                        // path; the name is the source file's display name plus ".zslides".
+                        var tempUniqueFilename = "https://showWindowsVirtualHostFolderAccess/pptxConversion/" + $@"{storageFile2.DisplayName}" + ".zslides";
+
+                        await SendConversionResultAsync(storageFile2.Path, new string[] { tempUniqueFilename }, importMenuClicked, openWithFile, nativeImport, storageFile2.DisplayName, storageFile2.FileType);
+                    }
+                    else if (exitCode == 1)
+                    {
+                        PostMessageForImportingStatus("Failed", storageFile2.DisplayName);
+                        Logger.Error(LogManager.GetCallerInfo(), $"Conversion failed: {outputFile}");
+                    }
+                    else if (exitCode == 2) // password required or wrong password
+                    {
+                        PostMessageForImportingStatus("IncorrectPassword", storageFile2.DisplayName);
+                        // Waits for the user's answer to the password prompt; closing the popup
+                        // returns the sentinel and ends the import here.
+                        string pwd = await WaitForPasswordAsync();
+                        if (pwd != IsImportPasswordPopUpClosed)
+                            await ImportToPptxConversion(nativeImport, isJson, storageFile2, pwd, importMenuClicked, openWithFile, filePath, isCloudImport);
+                    }
+                    else if (exitCode == 108) // native error
+                    {
+                        Logger.Error(LogManager.GetCallerInfo(), $"Native error during conversion: {outputFile}");
+                    }
+                }
+                else if (!nativeImport && openWithFile)
+                {
+                    // The opened file is copied into the file-association folder first so that the
+                    // virtual-host URL built below points at an existing file; an earlier copy
+                    // with the same name is replaced.
+                    await OpenWithFileAsync.CopyAsync(fileAssocFolder, OpenWithFileAsync.Name, NameCollisionOption.ReplaceExisting);
+
+                    var tempUniqueFilename = "https://showWindowsVirtualHostFolderAccess/fileassociate/" + $@"{OpenWithFileAsync.Name}";
+
+                    await SendConversionFromOnlineResultAsync(OpenWithFileAsync.Path, tempUniqueFilename, importMenuClicked, openWithFile, nativeImport, OpenWithFileAsync.DisplayName, OpenWithFileAsync.FileType);
+                }
+            }
+            catch (Exception ex)
+            {
+                // Only the message is logged; the stack trace is not kept.
+                Logger.Error(LogManager.GetCallerInfo(), "Error in ImportToPptxConversion: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// async void: exceptions are caught here because a caller cannot await this method or see
+        /// its failures. A malformed uri throws in the Uri constructor and is logged the same way.
+        /// </summary>
+        private async void LaunchUriInDefaultBrowser(string uri)
+        {
+            try
+            {
+                await Windows.System.Launcher.LaunchUriAsync(new Uri((uri)));
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(LaunchUriInDefaultBrowser Method: " + ex.Message);
+            }
+        }
+
+        async void ListingPageUIFunctionality()
+        {
+            try
+            {
+                // The handler is attached before EnsureCoreWebView2Async so that it is already in
+                // place when initialization completes.
+                WebView2.CoreWebView2Initialized += WebView2_CoreWebView2Initialized;
+                creatingTabItem(false);
+                await WebView2.EnsureCoreWebView2Async();
+                // Blocks the calling thread for 200 ms instead of awaiting the delay.
+                Task.Delay(200).Wait();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(ListingPageUIFunctionality Method: " + ex.Message);
+            }
+        }
+
+        async void NewTabCreationFromWebViewCall(string uri)
+        {
+            try
+            {
+                // A uri that is already open in a tab is not opened a second time.
+                if (AlreadyOpenedTabChecking((uri)))
+                    return;
+
+                CreatingTabViewUI();
+
+                // Each tab's WebView2 is configured in this handler, once its core exists;
+                // settings and event hooks are applied before the editor page is used.
+                WebView2.CoreWebView2Initialized += (sender, initArgs) =>
+                {
+                    sender.Focus(Microsoft.UI.Xaml.FocusState.Programmatic);
+
+                    var appVersion = Convert.ToString(ShowWinUI.Util.ShowCommonUtil.GetValueFromLocalSettings("APP_Version", null, ""));
+
+                    var uA = sender.CoreWebView2.Settings.UserAgent;
+                    // The app marker is appended only once, so a user agent that already carries
+                    // it is left unchanged.
+                    if (uA.Contains("ShowUWP"))
+                    {
+                        sender.CoreWebView2.Settings.UserAgent = uA;
+                    }
+                    else
+                    {
+                        var prdcts = "";
+                        if (isStoreBuild)
+                        {
+                            // Both build types currently get the same user-agent suffix.
+                            prdcts = $"{sender.CoreWebView2.Settings.UserAgent} ShowUWP({appVersion})" + "ShowJRE";
+                        }
+                        else
+                        {
+                            prdcts = $"{sender.CoreWebView2.Settings.UserAgent} ShowUWP({appVersion})" + "ShowJRE";
+                        }
+                        sender.CoreWebView2.Settings.UserAgent = prdcts;
+                    }
+
+
+                    // "local" serves files from ImageFolder and
+                    // "showWindowsVirtualHostFolderAccess" serves VirtualHostFolder; the import
+                    // URLs built in ImportToPptxConversion depend on the second mapping.
+                    sender.CoreWebView2.SetVirtualHostNameToFolderMapping("local", ImageFolder.Path, CoreWebView2HostResourceAccessKind.Allow);
+                    sender.CoreWebView2.SetVirtualHostNameToFolderMapping("showWindowsVirtualHostFolderAccess", VirtualHostFolder, CoreWebView2HostResourceAccessKind.Allow);
+                    sender.CoreWebView2.DocumentTitleChanged += CoreWebView2_DocumentTitleChanged;
+                    sender.CoreWebView2.NavigationStarting += CoreWebView2_NavigationStarting;
+                    sender.CoreWebView2.NavigationCompleted += CoreWebView2_NavigationCompleted;
+                    sender.CoreWebView2.PermissionRequested += CoreWebView2_PermissionRequested;
+                    sender.CoreWebView2.SourceChanged += CoreWebView2_SourceChanged;
+                    // Dev tools, zoom, swipe navigation, the status bar and the default context
+                    // menu are turned off so the page behaves as the app's own UI.
+                    sender.CoreWebView2.Settings.AreDevToolsEnabled = false;
+                    sender.CoreWebView2.Settings.IsZoomControlEnabled = false;
+                    sender.CoreWebView2.Settings.IsPinchZoomEnabled = false;
+                    sender.CoreWebView2.Settings.IsSwipeNavigationEnabled = false;
+                    sender.CoreWebView2.Settings.IsStatusBarEnabled = false;
+                    sender.CoreWebView2.Settings.AreDefaultContextMenusEnabled = false; //Right click Menu option 
+                    sender.CoreWebView2.Settings.AreDefaultScriptDialogsEnabled = true; // alert prompt 
+                    // Must stay enabled, since the editor and this host talk through web messages
+                    // handled by WebMessageReceived.
+                    sender.CoreWebView2.Settings.IsWebMessageEnabled = true;        //postmessage
+                    sender.CoreWebView2.NewWindowRequested += CoreWebView2_NewWindowRequested;
+                    sender.CoreWebView2.WebMessageReceived += WebMessageReceived;
+                    sender.CoreWebView2.ContainsFullScreenElementChanged += FullScreenMode;
+                    sender.CoreWebView2.WindowCloseRequested += CoreWebView2_WindowCloseRequested;
+
+                };
+
+                // The source is set before the tab item is created and before the core is ensured;
+                // the initialization handler above runs once the core is ready.
+                WebView2.Source = new Uri(uri);
+                creatingTabItem(true);
+                await WebView2.EnsureCoreWebView2Async();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(NewTabCreationFromWebViewCall Method: " + ex.Message);
+            }
+        }
+
+        async void MenuFlyoutSelectedItem(string param)
+        {
+            try
+            {
+                // Editing, zoom and reload commands are forwarded to the web editor by name, while
+                // tab, import and quit commands are handled natively. Unknown values are ignored.
+                switch (param)
+                {
+                    case "Undo":
+                        CallWebView2(param);
+                        break;
+                    case "Redo":
+                        CallWebView2(param);
+                        break;
+                    case "Cut":
+                        CallWebView2(param);
+                        break;
+                    case "Copy":
+                        CallWebView2(param);
+                        break;
+                    case "Paste":
+                        CallWebView2(param);
+                        break;
+                    case "Duplicate":
+                        CallWebView2(param);
+                        break;
+                    case "Delete":
+                        CallWebView2(param);
+                        break;
+                    case "HundredPercentage":
+                        CallWebView2(param);
+                        break;
+                    case "Reset":
+                        CallWebView2(param);
+                        break;
+                    case "ZoomIn":
+                        CallWebView2(param);
+                        break;
+                    case "ZoomOut":
+                        CallWebView2(param);
+                        break;
+                    case "Reload":
+                        CallWebView2(param);
+                        break;
+                    case "Home":
+                        // Index 0 is the home tab.
+                        TabSelectedIndex = 0;
+                        IsHomeIconSelected = true;
+                        break;
+                    case "NewTab":
+                        AddNewTab();
+                        break;
+                    case "RecentlyClosedTab":
+                        OpenRecentlyClosedTab();
+                        break;
+                    case "CloseTab":
+                        CloseTab();
+                        break;
+                    case "ImportPresentation":
+                        ImportPresentationClick();
+                        break;
+                    case "QuitShow":
+                        await QuitApp();
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(MenuFlyoutSelectedItem Method: " + ex.Message);
+            }
+        }
+
+        private async void HandleActivatedFile(string obj)
+        {
+            // The activation argument may hold several entries separated by '|'; only the first
+            // path is opened. This method has no try/catch, so a missing file throws out of the
+            // async void.
+            var file = await Windows.Storage.StorageFile.GetFileFromPathAsync(obj.Split('|').FirstOrDefault());
+            await HandleActivatedFileAsync(file);
+        }
+    }
+}
