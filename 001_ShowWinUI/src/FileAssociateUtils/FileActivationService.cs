@@ -21,7 +21,7 @@ namespace ShowWinUI.FileAssociateUtils
         /// </summary>
         public static FileActivationService Instance => ServiceHost.Instance.FileActivationService;
 
-        private static Logger.ILogger Logger = LogManager.GetLogger();
+        private static Evdeza.Logging.Logger.ILogger Logger = LogManager.GetLogger();
         internal FileActivationService()
         {
         }
