@@ -18,7 +18,6 @@ using Windows.System;
 using Windows.UI.ViewManagement;
 using ShowWinUI.Utils;
 using Windows.UI.Popups;
-using EvdezaWinLogger;
 using Evdeza.Logging;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls.Primitives;
@@ -953,8 +952,8 @@ namespace ShowWinUI.View
                 ApplicationView view = ApplicationView.GetForCurrentView();
                 DisplayInformation info = DisplayInformation.GetForCurrentView();
                 
-                int screenWidth = info.ScreenWidthInRawPixels;
-                int screenHeight = info.ScreenHeightInRawPixels;
+                uint screenWidth = info.ScreenWidthInRawPixels;
+                uint screenHeight = info.ScreenHeightInRawPixels;
 
                 view.ShowStandardSystemOverlays();
             }

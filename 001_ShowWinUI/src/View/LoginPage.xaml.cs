@@ -7,8 +7,6 @@ using Microsoft.UI.Xaml.Media.Imaging;
 using Microsoft.UI.Xaml.Navigation;
 using Microsoft.Web.WebView2.Core;
 using ShowWinUI.Base;
-using ShowWinUI.Handlers;
-using ShowWinUI.Resources.IconHelper;
 using ShowWinUI.Util;
 using System;
 using System.Linq;

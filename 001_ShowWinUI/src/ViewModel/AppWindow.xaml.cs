@@ -6,8 +6,6 @@ using ShowWinUI.Base;
 using Evdeza.Logging;
 using ShowWinUI.Util;
 using Microsoft.Windows.AppLifecycle;
-using ShowWinUI.Resources.IconHelper;
-using ShowWinUI.Handlers;
 using Microsoft.UI.Xaml.Media.Imaging;
 using Microsoft.UI;
 

@@ -11,7 +11,6 @@ using Windows.Storage.Pickers;
 using Evdeza.Logging;
 using ShowWinUI.JavaUtils;
 using ShowWinUI.Model;
-using ShowWinUI.Service;
 using ShowWinUI.Util;
 using System;
 using System.IO;
@@ -33,7 +32,6 @@ using Windows.Services.Store;
 using Windows.Storage.Streams;
 using WinRT.Interop;
 using ShowWinUI.Base;
-using ShowWinUI.Constants;
 using Windows.System;
 using static System.Net.Mime.MediaTypeNames;
 
@@ -57,7 +55,7 @@ namespace ShowWinUI.ViewModel
 
                 // The temp folders are prepared before either branch, because both the converter
                 // output and the file-association copy are written into them.
-                var (fileAssocFolder, importConvertedFolder, importUserFolder) = await PrepareTempFoldersAsync();
+                var (fileAssocFolder, importConvertedFolder, importUserFolder) = await WebViewInit();
 
                 if (nativeImport && storageFile2 != null)
                 {
@@ -139,7 +137,7 @@ namespace ShowWinUI.ViewModel
             }
         }
 
-        async void ListingPageUIFunctionality()
+        public async void ListingPageUIFunctionality()
         {
             try
             {
@@ -147,6 +145,7 @@ namespace ShowWinUI.ViewModel
                 // place when initialization completes.
                 WebView2.CoreWebView2Initialized += WebView2_CoreWebView2Initialized;
                 creatingTabItem(false);
+                WebView2.Focus(FocusState.Keyboard);
                 await WebView2.EnsureCoreWebView2Async();
                 // Blocks the calling thread for 200 ms instead of awaiting the delay.
                 Task.Delay(200).Wait();
@@ -239,7 +238,7 @@ namespace ShowWinUI.ViewModel
             }
         }
 
-        async void MenuFlyoutSelectedItem(string param)
+        public async void MenuFlyoutSelectedItem(string param)
         {
             try
             {

@@ -31,7 +31,7 @@ namespace ShowWinUI.ViewModel
         /// every embedded browser and exits. Choosing No returns before anything is saved or
         /// closed.
         /// </summary>
-        private async void QuitApp()
+        public async Task QuitApp()
         {
             try
             {

@@ -29,10 +29,7 @@ using Windows.Storage;
 using Windows.Storage.FileProperties;
 using Windows.Storage.Pickers;
 using Windows.Storage.Streams;
-using Windows.Win32;
-using Windows.Win32.Foundation;
 using Evdeza.Logging;
-using static ShowWinUI.Helper.Win32CallBack;
 using static ShowWinUI.Util.ShowCommonUtil;
 using System.ComponentModel;
 using static ShowWinUI.Utils.StaticMethods;
@@ -53,7 +50,7 @@ namespace ShowWinUI.ViewModel
             if (!IsValidFile(storageFile))
                 throw new Exception("Invalid file path.");
 
-            if (!File.Exists(storageFile.Path))
+            if (!System.IO.File.Exists(storageFile.Path))
                 throw new FileNotFoundException("File not found.", storageFile.Path);
 
             return await StorageFile.GetFileFromPathAsync(storageFile.Path);
@@ -176,34 +173,6 @@ namespace ShowWinUI.ViewModel
         }
 
 
-
-        public async Task EnsureTemDataFolderExistsAsync()
-        {
-            var localFolder = await StorageFolder.GetFolderFromPathAsync(System.IO.Path.GetTempPath());
-
-            bool folderExists = true;
-
-            if (folderExists)
-            {
-                return;
-            }
-            else
-            {
-                try
-                {
-                    // Create the folder if it doesn't exist
-                    StorageFolder tempFolder = await localFolder.CreateFolderAsync("ShowWindowsTemp", CreationCollisionOption.OpenIfExists);
-                    ImageFolder = tempFolder;
-
-                    VirtualHostFolder = GetUniqueFolder("VirtualHost").Path;
-                }
-                catch (Exception ex)
-                {
-                    Debug.WriteLine($"Error creating folder: {ex.Message}");
-                    Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(EnsureTemDataFolderExistsAsync : " + ex.Message);
-                }
-            }
-        }
 
 
 
@@ -532,35 +501,6 @@ namespace ShowWinUI.ViewModel
             {
                 Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(CreatingTabViewUI Method: " + ex.Message);
             }
-        }
-
-        public async Task<byte[]> ConvertRandomAccessStreamToByteArray(IRandomAccessStream stream)
-        {
-            ulong size = stream.Size;
-            // Seeking to 0 makes the read start at the beginning, whatever the stream's current
-            // position.
-            stream.Seek(0);
-            using (DataReader reader = new DataReader(stream))
-            {
-                // The size is cast to uint, so streams of 4 GB or more are not read completely.
-                await reader.LoadAsync((uint)size);
-                byte[] bytes = new byte[size];
-                reader.ReadBytes(bytes);
-                return bytes;
-            }
-        }
-
-        /// <summary>
-        /// Being async void, failures from EnsureCoreWebView2Async are not seen by the caller. The
-        /// handler is attached before initialization starts, so the initialized event is not
-        /// missed.
-        /// </summary>
-        public async void ListingPageUIFunctionality()
-        {
-
-            this.WebView2.CoreWebView2Initialized += WebView2_CoreWebView2Initialized;
-            WebView2.Focus(FocusState.Keyboard);
-            await this.WebView2.EnsureCoreWebView2Async();
         }
 
         void WebView2_CoreWebView2Initialized(Microsoft.UI.Xaml.Controls.WebView2 sender, CoreWebView2InitializedEventArgs args)

@@ -343,17 +343,6 @@ namespace ShowWinUI.ViewModel
             }
         }
 
-        public async void NewTabCreationFromWebViewCall(string uri)
-        {
-            try
-            {
-                newTab_WM(uri);
-            }
-            catch (Exception ex)
-            {
-                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(NewTabCreationFromWebViewCall Method: " + ex.Message);
-            }
-        }
         /// <summary>
         /// The event is always marked handled, so WebView2 never opens its own window. Window names
         /// beginning "show_new_window_" open themed child windows, other "show_" names become tabs,
@@ -586,18 +575,6 @@ namespace ShowWinUI.ViewModel
             catch (Exception ex)
             {
                 Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(CoreWebView2_NewWindowRequested Method: " + ex.Message);
-            }
-        }
-        private async void LaunchUriInDefaultBrowser(string uri)
-        {
-            try
-            {
-                System.Uri httpUri = new System.Uri(uri);
-                await Windows.System.Launcher.LaunchUriAsync(httpUri);
-            }
-            catch (Exception ex)
-            {
-                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(LaunchUriInDefaultBrowser Method: " + ex.Message);
             }
         }
         /// <summary>

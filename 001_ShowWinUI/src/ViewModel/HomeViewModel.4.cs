@@ -18,9 +18,6 @@ using Windows.UI.ViewManagement;
 using Windows.Data.Xml.Dom;
 using WinRT.Interop;
 using WinRT;
-using static ShowWinUI.Utils.NativeDragDrop;
-using static ShowWinUI.Utils.Commands;
-using static ShowWinUI.Utils.KeyboardHandler;
 using Evdeza;
 
 using Evdeza.Logging;
@@ -539,7 +536,7 @@ namespace ShowWinUI.ViewModel
                         await DeleteFromFileAsync(keyString);
                         break;
                     case "read":
-                        ReadFromFileAsync(keyString, sender);
+                        ReadFromFileAsync(sender, keyString);
                         break;
                 }
             }

@@ -12,14 +12,9 @@ using Windows.Storage.Pickers;
 using ShowWinUI.Base;
 using ShowWinUI.Model;
 using ShowWinUI.Utils;
-using ShowWinUI.WebEnv;
 using Evdeza.Logging;
-using ShowWinUI.Services;
-using static ShowWinUI.Common.NativeConstants;
-using static ShowWinUI.Common.NativeMethods;
 
 using Grid = Microsoft.UI.Xaml.Controls.Grid;
-using MessageBoxResult = ShowWinUI.View.Dialogs.MessageBoxResult;
 using Microsoft.UI.Xaml;
 
 namespace ShowWinUI.ViewModel
@@ -66,11 +61,6 @@ namespace ShowWinUI.ViewModel
             {
                 Logger.Error(LogManager.GetCallerInfo(),"Error in HomeViewModel.cs(Response_cancelImport Method: "+ex.Message);
             }
-        }
-
-        public async void Action_clearImportData()
-        {
-            await WebView2Manage.ClearImportDataStorage();
         }
 
         public void Response_nativeImportPassword(string Jsondata, CoreWebView2 coreWebView2)
@@ -347,45 +337,6 @@ namespace ShowWinUI.ViewModel
             }
         }
 
-       /// <summary>
-       /// trigger onbeforeunload
-       /// </summary>
-       /// <param name="Data"></param>
-        async private void response_BeforeUnload(string Data)
-        {
-            // Null or empty data is ignored. The content of Data is never read beyond this check.
-            if (string.IsNullOrEmpty(Data))
-                return;
-
-            try
-            {
-                var selectedtab = TabViewList.FirstOrDefault(x => x.IsSelected);
-                if (selectedtab == null)
-                    return;
-
-                var selectedWindowbgGrid = selectedtab.DataContent as Grid;
-                if (selectedWindowbgGrid == null || selectedWindowbgGrid.Children.Count == 0)
-                    return;
-
-                var selectedWebview2 = selectedWindowbgGrid.Children[0] as WebView2;
-                if (selectedWebview2 == null)
-                    return;
-
-                // The close message is sent only to a page that has loaded a source. Pages still
-                // initialising get nothing.
-                if (selectedWebview2 != null && selectedWebview2.CoreWebView2 != null && !string.IsNullOrEmpty(selectedWebview2.CoreWebView2.Source))
-                {
-                    var myBeforeClose = new { operation = "close" };
-                    selectedWebview2.CoreWebView2.PostWebMessageAsJson(Newtonsoft.Json.JsonConvert.SerializeObject(myBeforeClose));
-                }
-            }
-            catch (Exception ex)
-            {
-                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs (OnBeforeUnload Method): " + ex.Message);
-            }
-
-        }
-
         public void CreateHiddenTab(string Data)
         {
             try
@@ -432,27 +383,6 @@ namespace ShowWinUI.ViewModel
             catch (Exception ex)
             {
                 Logger.Error(LogManager.GetCallerInfo(),"Error in HomeViewModel.cs(HiddenListingPageUIFunctionality Method: "+ex.Message);
-            }
-        }
-
-        async private void HiddenTabWebView2_CoreWebView2Initialized(WebView2 sender, Microsoft.UI.Xaml.Controls.CoreWebView2InitializedEventArgs args)
-        {
-            try
-            {
-                // Unsubscribing first makes setup run once per view, even if the event fires
-                // again.
-                sender.CoreWebView2Initialized -= HiddenTabWebView2_CoreWebView2Initialized;
-
-                // Make sure UI thread not blocked
-                await Task.Delay(50);
-                if (sender != null && sender.CoreWebView2 != null)
-                {
-                    await WebView2Manage.SetupWebView2(sender);
-                }
-            }
-            catch (Exception ex)
-            {
-                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(HiddenTabWebView2_CoreWebView2Initialized Method: " + ex.Message);
             }
         }
 

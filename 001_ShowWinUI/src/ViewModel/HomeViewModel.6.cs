@@ -295,6 +295,30 @@ namespace ShowWinUI.ViewModel
                 Logger.Error("Error in HomeViewModel.cs(postOnPresWindowWebMessage Method: " + ex.Message);
             }
         }
+
+        /// <summary>
+        /// Sends data to the page of every tab other than the one named by TabId. A tab whose
+        /// WebView2 has not been initialised yet (never shown) is skipped.
+        /// </summary>
+        public void postAcrossTabs_WM(string data, string tabItem)
+        {
+            try
+            {
+                string tabIdString = StaticBoolean.IsValidJson(tabItem) ? (string)JObject.Parse(tabItem)["TabId"] : null;
+                foreach (TabViewModel tabviewModel in TabViewList)
+                {
+                    if (tabviewModel != null && Convert.ToString(tabviewModel.TabId) != tabIdString
+                        && (tabviewModel.DataContent as Grid)?.Children.FirstOrDefault() is WebView2 webView2 && webView2.CoreWebView2 != null)
+                    {
+                        webView2.CoreWebView2.PostWebMessageAsJson(data);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(postAcrossTabs_WM Method: " + ex.Message);
+            }
+        }
         #endregion
 
         #region config property

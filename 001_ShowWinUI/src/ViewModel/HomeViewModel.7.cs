@@ -5,9 +5,7 @@ using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json.Linq;
-using ShowWinUI.ApiService;
 using ShowWinUI.Base;
-using ShowWinUI.Interface;
 using ShowWinUI.Model;
 using ShowWinUI.Util;
 using ShowWinUI.Utils;
@@ -158,8 +156,8 @@ namespace ShowWinUI.ViewModel
                         var ZuidResponse = new JsonObject();
                         ZuidResponse["operation"] = JsonValue.CreateStringValue("Response_ZuidSetInApp");
                         ZuidResponse["data"] = JsonValue.CreateStringValue(Zuid);
-                        var webview = tabpage.DataContent;
-                        var web = grid.Children.FirstOrDefault() as WebView2;
+                        var webview = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
+                        var web = webview.Children.FirstOrDefault() as WebView2;
                         web.CoreWebView2.PostWebMessageAsJson(ZuidResponse.ToString());
                     }
                 }
@@ -445,17 +443,6 @@ namespace ShowWinUI.ViewModel
                 Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeViewModel.cs(FullScreenMode Method: {ex.Message}");
             }
 
-        }
-
-        private async Task ComputeNextMove(WebView2 webView2)
-        {
-            try
-            {
-            }
-            catch (Exception ex)
-            {
-                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeViewModel.cs(ComputeNextMove Method: {ex.Message}");
-            }
         }
 
         /// <summary>

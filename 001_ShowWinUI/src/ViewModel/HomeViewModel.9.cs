@@ -5,7 +5,6 @@ using Microsoft.Web.WebView2.Core;
 using ShowWinUI.Base;
 using Evdeza.Logging;
 using ShowWinUI.Model;
-using ShowWinUI.Pages;
 using ShowWinUI.Util;
 using System;
 using System.IO;
@@ -20,7 +19,6 @@ using Windows.Storage.Streams;
 using Windows.System;
 using WinRT.Interop;
 using static System.Net.Mime.MediaTypeNames;
-using static ShowWinUI.Pages.FilePresent;
 using ComboBox = Microsoft.UI.Xaml.Controls.ComboBox;
 using JsonObject = Windows.Data.Json.JsonObject;
 
@@ -263,6 +261,9 @@ namespace ShowWinUI.ViewModel
         {
             try
             {
+                // Unsubscribing first makes setup run once per view, even if the event fires
+                // again.
+                sender.CoreWebView2Initialized -= HiddenTabWebView2_CoreWebView2Initialized;
                 // This handler is attached first, so messages sent by the page while the rest of
                 // setup runs are not lost.
                 sender.CoreWebView2.WebMessageReceived += WebMessageReceived;
