@@ -279,17 +279,6 @@ namespace ShowWinUI.View
                 {
                     if (this.ViewModel.TabViewList != null && this.ViewModel.TabViewList.Count > 0)
                     {
-                        var browser = this.ViewModel.TabViewList[0].DataContent as Grid;
-                        var child = browser.Children.FirstOrDefault() as WebView2;
-                        // A first tab whose WebView2 has not initialised exits straight away,
-                        // before args.Cancel is set to true, so nothing is saved.
-                        if (child != null && child.CoreWebView2 == null)
-                        {
-                            args.Cancel = false;
-                            Microsoft.UI.Xaml.Application.Current.Exit();
-                            return;
-                        }
-
                         // The close must be cancelled before the first await, because the handler
                         // returns at that point and an uncancelled close would go ahead without
                         // waiting for the dialog.
@@ -335,12 +324,10 @@ namespace ShowWinUI.View
                                 {
                                     TabViewModel tabViewModel = tabView as TabViewModel;
 
-                                    // Each tab is expected to hold an initialised WebView2; a tab
-                                    // whose CoreWebView2 is null throws here and lands in the
-                                    // catch, which still exits.
+                                    // A tab never shown has no CoreWebView2 yet; its Url is saved.
                                     var getUrl = (tabViewModel.DataContent as Grid).Children.FirstOrDefault() as WebView2;
 
-                                    var currentUrl = getUrl.CoreWebView2.Source;
+                                    var currentUrl = getUrl?.CoreWebView2?.Source ?? tabViewModel.Url;
 
                                     // An offline error page is not saved; the tab's last saved URL
                                     // takes its place.
@@ -529,8 +516,12 @@ namespace ShowWinUI.View
                     jsonObject["operation"] = JsonValue.CreateStringValue("Action_beforeUnload");
                     jsonObject["data"] = JsonValue.CreateStringValue("");
 
-                    // Assumes the tab's WebView2 is initialised; if it is not, the exception is
-                    // logged and neither the message nor the timer goes out.
+                    // A tab never shown has no page to ask, so it closes at once.
+                    if (browser?.CoreWebView2 == null)
+                    {
+                        ViewModel.TabCloseRequest(tabViewItem_VM);
+                        return;
+                    }
                     browser.CoreWebView2.PostWebMessageAsJson(jsonObject.ToString());
                     ViewModel.StartTimer();
                 }
@@ -658,8 +649,8 @@ namespace ShowWinUI.View
         }
 
         /// <summary>
-        /// Shared handler for the menu items; only the five edit commands carry a CommandParameter,
-        /// so every other item passes null to MenuFlyoutSelectedItem.
+        /// Shared handler for the menu items; each passes its CommandParameter to
+        /// MenuFlyoutSelectedItem.
         /// </summary>
         private void MenuFlyoutItem_Click(object sender, RoutedEventArgs e)
         {
@@ -699,6 +690,26 @@ namespace ShowWinUI.View
             catch(Exception ex)
             {
                 Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeView.cs(MenuFlyoutItem_Click Method: " + ex.Message);
+            }
+        }
+
+        [DllImport("user32.dll")]
+        private static extern bool PostMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
+
+        /// <summary>
+        /// Asks the window to close as its title bar's close button does (WM_CLOSE), so the close
+        /// runs through MainAppWindow_Closing.
+        /// </summary>
+        private void nmCloseWindow_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                const uint WM_CLOSE = 0x0010;
+                PostMessage(WinRT.Interop.WindowNative.GetWindowHandle(ViewModel.MainWindow_VM.MainWindow_cs), WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeView.cs(nmCloseWindow_Click Method: " + ex.Message);
             }
         }
 

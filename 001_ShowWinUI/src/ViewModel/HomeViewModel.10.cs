@@ -43,7 +43,9 @@ namespace ShowWinUI.ViewModel
         {
             try
             {
-                StorageFile? storageFile2 = nativeImport ? await GetStorageFileAsync(storageFile) : null;
+                // With no file given, the picker asks for one; a cancelled picker gives null.
+                StorageFile? pickedFile = nativeImport ? await FilePickerMethod(storageFile) : null;
+                StorageFile? storageFile2 = pickedFile != null ? await GetStorageFileAsync(pickedFile) : null;
 
                 // The picker returned nothing, so there is nothing to convert.
                 if (nativeImport && storageFile2 == null)
@@ -223,6 +225,7 @@ namespace ShowWinUI.ViewModel
                     sender.CoreWebView2.WebMessageReceived += WebMessageReceived;
                     sender.CoreWebView2.ContainsFullScreenElementChanged += FullScreenMode;
                     sender.CoreWebView2.WindowCloseRequested += CoreWebView2_WindowCloseRequested;
+                    sender.CoreWebView2.DownloadStarting += CoreWebView2_DownloadStarting;
 
                 };
 
@@ -301,6 +304,9 @@ namespace ShowWinUI.ViewModel
                         break;
                     case "QuitShow":
                         await QuitApp();
+                        break;
+                    case "MoveTabToNewWindow":
+                        MoveTabToNewWindow();
                         break;
                 }
             }

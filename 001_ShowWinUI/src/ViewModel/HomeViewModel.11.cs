@@ -63,9 +63,9 @@ namespace ShowWinUI.ViewModel
                         {
                             // Each tab's content is taken to be a Grid whose first child is the
                             // WebView2; any other layout throws here, and the catch then stops the
-                            // exit.
+                            // exit. A tab never shown has no CoreWebView2 yet: its Url is saved.
                             var WebView = ((tabObj.DataContent as Grid).Children).FirstOrDefault() as WebView2;
-                            var url = WebView.CoreWebView2.Source;
+                            var url = WebView?.CoreWebView2?.Source ?? tabObj.Url;
 
                             // A tab showing the offline page would be restored to that page, so
                             // its last saved address is stored instead.

@@ -306,7 +306,8 @@ namespace ShowWinUI.ViewModel
                         {
                             var Grid = TabViewModel.DataContent as Microsoft.UI.Xaml.Controls.Grid;
                             var WebView2 = Grid.Children.FirstOrDefault() as WebView2;
-                            var CurrentUrl = WebView2.CoreWebView2.Source;
+                            // A tab never shown has no CoreWebView2 yet; its address is its Url.
+                            var CurrentUrl = WebView2.CoreWebView2?.Source ?? TabViewModel.Url;
                             // An offline page is never stored as the saved address. Otherwise
                             // reconnecting would reload the offline page instead of the real one.
                             if (!CurrentUrl.Contains("nonetwork"))
@@ -337,12 +338,13 @@ namespace ShowWinUI.ViewModel
                 {
                     if (TabViewList != null && TabViewList.Count > 0)
                     {
-                        foreach(var TabViewModel in TabViewList)
+                        // ToList takes a copy, since TabCloseRequest removes tabs inside the loop.
+                        foreach(var TabViewModel in TabViewList.ToList())
                         {
                             var Grid = TabViewModel.DataContent as Microsoft.UI.Xaml.Controls.Grid;
                             var WebView2 = Grid.Children.FirstOrDefault() as WebView2;
-                            var nonetwork = WebView2.CoreWebView2.Source;
-                            if (nonetwork == NoNetworkString)
+                            var nonetwork = WebView2.CoreWebView2?.Source;
+                            if (nonetwork != null && nonetwork.Contains("nonetwork"))
                             {
                                 if (!string.IsNullOrEmpty(TabViewModel.LastSavedUrl))
                                 {
@@ -382,12 +384,6 @@ namespace ShowWinUI.ViewModel
                         string oldHost = Convert.ToString(GetValueFromLocalSettings("Host", null, ""));
                         string oldHomeTabUrl = Convert.ToString(GetValueFromLocalSettings("homeTabURL", null, ""));
                         string oldZuid = Convert.ToString(GetValueFromLocalSettings("Zuid", null, ""));
-                        // An empty or malformed stored Host throws UriFormatException here. The
-                        // catch then ends the whole restore, including tabs not yet created.
-                        Uri uriOne = new Uri(oldHost);
-                        string hostOne = uriOne.Host;
-                        Uri uriTwo = new Uri(tabUrl);
-                        string hostTwo = uriTwo.Host;
                         // The first stored entry always becomes the home tab. Its own "Url" is not
                         // used: the home tab loads homeTabURL or the default start page.
                         if (j == 0)
@@ -551,6 +547,7 @@ namespace ShowWinUI.ViewModel
                 sender.CoreWebView2.PermissionRequested += CoreWebView2_PermissionRequested;
                 sender.CoreWebView2.ContainsFullScreenElementChanged += FullScreenMode;
                 sender.CoreWebView2.WindowCloseRequested += CoreWebView2_WindowCloseRequested;
+                sender.CoreWebView2.DownloadStarting += CoreWebView2_DownloadStarting;
             }
             catch (Exception ex)
             {
@@ -559,6 +556,33 @@ namespace ShowWinUI.ViewModel
 
 
 
+        }
+
+        /// <summary>
+        /// Shows the download toast for a download a page starts; its status follows the download's
+        /// state until it completes or is interrupted.
+        /// </summary>
+        private void CoreWebView2_DownloadStarting(CoreWebView2 sender, CoreWebView2DownloadStartingEventArgs args)
+        {
+            try
+            {
+                DownloadFilePath = args.ResultFilePath;
+                DownloadedFileName = Path.GetFileName(args.ResultFilePath);
+                DownloadedItemStatus = "Downloading";
+                IsDownloadedToast = Visibility.Visible;
+                args.DownloadOperation.StateChanged += (operation, _) =>
+                {
+                    DownloadFilePath = operation.ResultFilePath;
+                    if (operation.State == CoreWebView2DownloadState.Completed)
+                        DownloadedItemStatus = "Downloaded";
+                    else if (operation.State == CoreWebView2DownloadState.Interrupted)
+                        DownloadedItemStatus = "Download failed";
+                };
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(CoreWebView2_DownloadStarting Method: " + ex.Message);
+            }
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace ShowWinUI.ViewModel
                     var firstGrid = firstTabViewModel.DataContent as Grid;
                     var vmgridChild = firstGrid.Children;
                     var firstWebView2 = vmgridChild.FirstOrDefault() as WebView2;
-                    firstWebView2.CoreWebView2.PostWebMessageAsJson(JsonCheckImportOption.ToString());
+                    firstWebView2.CoreWebView2?.PostWebMessageAsJson(JsonCheckImportOption.ToString());
                 }
 
                 // The position is counted from 1, so position equal to Count means the selected
@@ -218,7 +218,7 @@ namespace ShowWinUI.ViewModel
                         // every tab whose source equals the sender's gets its LastSavedUrl set.
                         // The saved source is recorded before navigating away so the tab can later
                         // return to the page it lost.
-                        if (sender.Source == firstWebView2.CoreWebView2.Source)
+                        if (sender.Source == firstWebView2.CoreWebView2?.Source)
                         {
                             tabViewModel.LastSavedUrl = firstWebView2.CoreWebView2.Source;
                             sender.Navigate(NoNetworkString);
@@ -577,6 +577,45 @@ namespace ShowWinUI.ViewModel
                 Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(CoreWebView2_NewWindowRequested Method: " + ex.Message);
             }
         }
+        /// <summary>
+        /// Opens the selected tab's page in a window of its own, built as the presenter window is,
+        /// and closes the tab here. The home tab stays.
+        /// </summary>
+        public void MoveTabToNewWindow()
+        {
+            try
+            {
+                var tabModel = TabViewList.FirstOrDefault(x => x.IsSelected);
+                if (tabModel == null || TabViewList.IndexOf(tabModel) == 0)
+                    return;
+                var webView = (tabModel.DataContent as Grid)?.Children.FirstOrDefault() as WebView2;
+                Window window = new Window();
+                window.Title = "Evdeza Show";
+                window.AppWindow.SetIcon("Assets//appicon.ico");
+                // AppWindowPage loads the selected tab's first presentation window.
+                tabModel.PresentationWindowList.Insert(0, new PresentationWindow
+                {
+                    ChildUrl = webView?.CoreWebView2?.Source ?? tabModel.Url,
+                    ChildWindowId = Convert.ToInt32(GenerateRandomId(5)),
+                    ParentWindowId = tabModel.TabId,
+                    ParentWindow = this.MainWindow_VM.MainWindow_cs,
+                    CurrentWindow = window,
+                });
+                selectedMultiWindow = "dualScreenSlideshow";
+                Frame childFrame = new Frame();
+                childFrame.Navigate(typeof(AppWindowPage), this);
+                window.Content = childFrame;
+                window.Activate();
+                // The new window leaves the tab's list first, so closing the tab leaves it open.
+                tabModel.PresentationWindowList.RemoveAt(0);
+                TabCloseRequest(tabModel);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(MoveTabToNewWindow Method: " + ex.Message);
+            }
+        }
+
         /// <summary>
         /// Colours only the caption area of a pop-up window for "Light" or "Dark". Inactive buttons
         /// reuse the normal background and foreground, so an unfocused window looks the same as a

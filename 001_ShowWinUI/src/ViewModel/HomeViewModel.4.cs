@@ -214,7 +214,10 @@ namespace ShowWinUI.ViewModel
                     if (datacontext == sender.Source)
                     {
                         myfirsttab.HeaderName = "Home";
-                        MainWindow_VM.MainWindow_cs.Title = myfirsttab.HeaderName;
+                        if (myfirsttab.IsSelected)
+                        {
+                            MainWindow_VM.MainWindow_cs.Title = myfirsttab.HeaderName;
+                        }
                     }
                 }
             }
@@ -264,7 +267,7 @@ namespace ShowWinUI.ViewModel
                         var webview = grid.Children.FirstOrDefault() as WebView2;
                         if (webview != null)
                         {
-                            if (webview.CoreWebView2.Source == sender.Source)
+                            if (webview.CoreWebView2?.Source == sender.Source)
                             {
                                 tabNativeData["TabId"] = JsonValue.CreateStringValue(item.TabId.ToString());
                                 tabNativeData["childWindowId"] = JsonValue.CreateStringValue(Convert.ToString(""));
@@ -602,6 +605,8 @@ namespace ShowWinUI.ViewModel
                             break;
 
                         case "mandatoryUpdate":
+                            NewVersionAvailableHeader = StaticStrings.NewVersionAvailableHeaderText;
+                            NewVersionAvailableBody = StaticStrings.NewVersionAvailableBodyText;
                             IsMandatoryUpdate = true;
                             break;
 

@@ -130,7 +130,7 @@ namespace ShowWinUI.ViewModel
                         // are closed and removed.
                         if (i == 0)
                         {
-                            web.CoreWebView2.Navigate(sender.Source);
+                            web.CoreWebView2?.Navigate(sender.Source);
                         }
                         else
                         {
@@ -149,7 +149,7 @@ namespace ShowWinUI.ViewModel
                         ZuidResponse["data"] = JsonValue.CreateStringValue(Zuid);
                         var webview = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
                         var web = webview.Children.FirstOrDefault() as WebView2;
-                        web.CoreWebView2.PostWebMessageAsJson(ZuidResponse.ToString());
+                        web.CoreWebView2?.PostWebMessageAsJson(ZuidResponse.ToString());
                     }
                     foreach (var tabpage in BackgroundTabViewList.ToList())
                     {
@@ -158,7 +158,7 @@ namespace ShowWinUI.ViewModel
                         ZuidResponse["data"] = JsonValue.CreateStringValue(Zuid);
                         var webview = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
                         var web = webview.Children.FirstOrDefault() as WebView2;
-                        web.CoreWebView2.PostWebMessageAsJson(ZuidResponse.ToString());
+                        web.CoreWebView2?.PostWebMessageAsJson(ZuidResponse.ToString());
                     }
                 }
                 else
@@ -178,7 +178,7 @@ namespace ShowWinUI.ViewModel
                                 ZuidResponse["data"] = JsonValue.CreateStringValue("");
                                 var webview = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
                                 var web = webview.Children.FirstOrDefault() as WebView2;
-                                web.CoreWebView2.PostWebMessageAsJson(ZuidResponse.ToString());
+                                web.CoreWebView2?.PostWebMessageAsJson(ZuidResponse.ToString());
                             }
                             j++;
                         }
@@ -196,7 +196,7 @@ namespace ShowWinUI.ViewModel
                             ZuidResponse["data"] = JsonValue.CreateStringValue(Zuid);
                             var webview = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
                             var web = webview.Children.FirstOrDefault() as WebView2;
-                            web.CoreWebView2.PostWebMessageAsJson(ZuidResponse.ToString());
+                            web.CoreWebView2?.PostWebMessageAsJson(ZuidResponse.ToString());
                         }
                         foreach (var tabpage in BackgroundTabViewList.ToList())
                         {
@@ -205,7 +205,7 @@ namespace ShowWinUI.ViewModel
                             ZuidResponse["data"] = JsonValue.CreateStringValue(Zuid);
                             var webview = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
                             var web = webview.Children.FirstOrDefault() as WebView2;
-                            web.CoreWebView2.PostWebMessageAsJson(ZuidResponse.ToString());
+                            web.CoreWebView2?.PostWebMessageAsJson(ZuidResponse.ToString());
                         }
                     }
                 }
@@ -275,7 +275,7 @@ namespace ShowWinUI.ViewModel
                     {
                         var grid = homeTab.DataContent as Grid;
                         var webView = grid.Children.FirstOrDefault() as WebView2;
-                        webView.CoreWebView2.Navigate(url);
+                        webView.Source = new Uri(url);
                     }
                 }
                 TabSelectedIndex = 0;
@@ -306,10 +306,11 @@ namespace ShowWinUI.ViewModel
                         if (i != 0)
                         {
                             var web = grid.Children.FirstOrDefault() as Microsoft.UI.Xaml.Controls.WebView2;
-                            var sourceURL = web.CoreWebView2.Source.ToString();
+                            var sourceURL = web.CoreWebView2?.Source;
                             // The source URL is appended without encoding, so any query in it
-                            // becomes part of reload.html's query string.
-                            web.CoreWebView2.Navigate("http://local/reload.html?loadURL=" + sourceURL);
+                            // becomes part of reload.html's query string. A tab never shown loads
+                            // afresh when it is first shown.
+                            web.CoreWebView2?.Navigate("http://local/reload.html?loadURL=" + sourceURL);
                             IsLogOut = true;
 
                             closeMultiWindow_child(tabpage);
@@ -339,23 +340,17 @@ namespace ShowWinUI.ViewModel
             }
         }
         /// <summary>
-        /// A page asking to close its window removes the tab whose Url matches the page's source.
-        /// The last remaining tab is never removed.
+        /// A page asking to close its window closes the tab whose page it is. The home tab is
+        /// never closed.
         /// </summary>
         private void CoreWebView2_WindowCloseRequested(CoreWebView2 sender, object args)
         {
             try
             {
-                if (TabViewList.Count > 1)
+                var tabToRemove = TabViewList.Skip(1).FirstOrDefault(tabPage => ((tabPage.DataContent as Microsoft.UI.Xaml.Controls.Grid)?.Children.FirstOrDefault() as WebView2)?.CoreWebView2?.Source == sender.Source);
+                if (tabToRemove != null)
                 {
-                    foreach (var tabPage in TabViewList)
-                    {
-                        if (tabPage.Url == sender.Source)
-                        {
-                            var tabToRemove = tabPage;
-                            TabViewList.Remove(tabToRemove);
-                        }
-                    }
+                    TabCloseRequest(tabToRemove);
                 }
             }
             catch (Exception ex)
@@ -428,6 +423,7 @@ namespace ShowWinUI.ViewModel
                         appWindow.SetPresenter(AppWindowPresenterKind.Default);
                         TabContentPresenter.Margin = new Thickness(0, 0, 0, 0);
                         TopBarHeaderVisibility = true;
+                        this.MainWindow_VM.MainWindow_cs.SetTitleBar(TabViewListView?.FindName("nmWindowDrag") as UIElement);
                     }
                     else
                     {
@@ -499,9 +495,10 @@ namespace ShowWinUI.ViewModel
                     if (grid != null)
                     {
                         var childControl = grid.Children.FirstOrDefault() as WebView2;
+                        // A tab never shown has no CoreWebView2; its Url is recorded.
+                        ShowCommonUtil.TabClosed(childControl?.CoreWebView2?.Source ?? args.Url);
                         if (childControl != null && childControl.CoreWebView2 != null)
                         {
-                            ShowCommonUtil.TabClosed(childControl.CoreWebView2.Source);
                             childControl.Close();
                         }
                         TabViewList.Remove(args);
@@ -547,8 +544,9 @@ namespace ShowWinUI.ViewModel
         {
             try
             {
-                // The timer is stopped first so the close runs only once.
-                timer.Stop(); // Stop the timer after it ticks
+                // The timer that ticked is stopped first so the close runs only once; the field
+                // may already hold a newer timer.
+                (sender as DispatcherTimer).Stop(); // Stop the timer after it ticks
                 TabCloseRequest(TabCloseRequested);
                 // This resets the pending target so a later tick does not close the same tab
                 // again.
@@ -577,7 +575,8 @@ namespace ShowWinUI.ViewModel
                         TabCloseRequested = tabViewModel;
                     }
                 }
-                if (tabViewModel != null)
+                // The home tab (index 0) is never closed.
+                if (tabViewModel != null && tabViewModel != TabViewList.FirstOrDefault())
                 {
                     var webView2 = tabViewModel.DataContent as Microsoft.UI.Xaml.Controls.Grid;
                     var _webView2 = webView2.Children.FirstOrDefault() as WebView2;

@@ -203,7 +203,8 @@ namespace ShowWinUI.ViewModel
                                             else
                                             {
                                                 files["FileName"] = JsonValue.CreateStringValue(fileName);
-                                                files["File"] = JsonValue.CreateStringValue(Convert.ToBase64String(File_bytes));
+                                                // The file is not read in this branch, so no bytes go with it.
+                                                files["File"] = JsonValue.CreateStringValue("");
                                                 files["FileExtension"] = JsonValue.CreateStringValue(fileExtension.TrimStart('.').ToLower());
                                                 files["FilePath"] = JsonValue.CreateStringValue(filepath);
                                                 files["IsValid"] = JsonValue.CreateBooleanValue(false);
