@@ -53,7 +53,7 @@ namespace ShowWinUI.View
         {
             try
             {
-                var currentTheme = Application.Current.RequestedTheme.ToString();
+                var currentTheme = sender.ActualTheme.ToString();
                 ShowCommonUtil.SetValueToLocalSettings("SelectedThemes", currentTheme);
                 var slight = Convert.ToString(ShowCommonUtil.GetValueFromLocalSettings("SelectedThemes"));
                 if (appWindowViewModel.CurrentWindow != null)
@@ -606,7 +606,7 @@ namespace ShowWinUI.View
                                 }
                             }
                         }
-                        else if (!String.IsNullOrEmpty(TabId) && TabId == Convert.ToString(tabFrame.TabId) && tabFrame.PresentationWindowList != null && tabFrame.PresentationWindowList.Count > 0)
+                        if (!String.IsNullOrEmpty(TabId) && TabId == Convert.ToString(tabFrame.TabId) && tabFrame.PresentationWindowList != null && tabFrame.PresentationWindowList.Count > 0)
                         {
                             foreach (var presentation in tabFrame.PresentationWindowList.ToList())
                             {
@@ -651,13 +651,15 @@ namespace ShowWinUI.View
                 Newtonsoft.Json.Linq.JObject jsonObj = Newtonsoft.Json.Linq.JObject.Parse(data);
                 var textData = jsonObj["text"];
                 var htmlData = jsonObj["html"];
+                // One package carries both formats: a second package would replace the first.
+                var dataPackage = new DataPackage();
                 if (htmlData != null)
                 {
                     var HtmlPackageFold = htmlData.ToString();
 
                     if (!string.IsNullOrEmpty(HtmlPackageFold))
                     {
-                        var htmlpackage = new DataPackage();
+                        var htmlpackage = dataPackage;
 
                         htmlpackage.SetHtmlFormat(HtmlFormatHelper.CreateHtmlFormat(HtmlPackageFold));
                         Windows.ApplicationModel.DataTransfer.Clipboard.SetContent(htmlpackage);
@@ -670,7 +672,7 @@ namespace ShowWinUI.View
 
                     if (!String.IsNullOrEmpty(TextPackageFold))
                     {
-                        var textPackage = new DataPackage();
+                        var textPackage = dataPackage;
                         textPackage.SetText(TextPackageFold);
                         Windows.ApplicationModel.DataTransfer.Clipboard.SetContent(textPackage);
                     }

@@ -188,12 +188,7 @@ namespace ShowWinUI.ViewModel
 
                     response["data"] = dataObj;
 
-                    // A reply goes out only when the caller is the home tab. A non-home caller
-                    // gets no message at all, even though "false" is built for it.
-                    if (isHomeTab)
-                    {
-                        sender.PostWebMessageAsJson(response.ToString());
-                    }
+                    sender.PostWebMessageAsJson(response.ToString());
                 }
 
             }
