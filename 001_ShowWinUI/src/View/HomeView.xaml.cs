@@ -697,15 +697,16 @@ namespace ShowWinUI.View
         private static extern bool PostMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
 
         /// <summary>
-        /// Asks the window to close as its title bar's close button does (WM_CLOSE), so the close
+        /// Asks the window to close as its title bar's close button does (SC_CLOSE), so the close
         /// runs through MainAppWindow_Closing.
         /// </summary>
         private void nmCloseWindow_Click(object sender, RoutedEventArgs e)
         {
             try
             {
-                const uint WM_CLOSE = 0x0010;
-                PostMessage(WinRT.Interop.WindowNative.GetWindowHandle(ViewModel.MainWindow_VM.MainWindow_cs), WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
+                const uint WM_SYSCOMMAND = 0x0112;
+                const int SC_CLOSE = 0xF060;
+                PostMessage(WinRT.Interop.WindowNative.GetWindowHandle(ViewModel.MainWindow_VM.MainWindow_cs), WM_SYSCOMMAND, (IntPtr)SC_CLOSE, IntPtr.Zero);
             }
             catch (Exception ex)
             {
