@@ -25,10 +25,5 @@ namespace Evdeza.Logging.Util
         public string MethodName { get; }
         public string FilePath { get; }
         public int LineNumber { get; }
-
-        public override string ToString()
-        {
-            return ClassName + "." + MethodName + ":" + LineNumber;
-        }
     }
 }
