@@ -441,7 +441,7 @@ namespace ShowWinUI.View
         {
             try
             {
-
+                appWindowViewModel.CurrentWindow.Close();
             }
             catch (Exception ex)
             {

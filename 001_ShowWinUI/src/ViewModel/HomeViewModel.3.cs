@@ -164,7 +164,7 @@ namespace ShowWinUI.ViewModel
                     JsonObject JsonAddNewTab = new JsonObject();
                     JsonAddNewTab["operation"] = JsonValue.CreateStringValue("Action_newTab");
                     JsonAddNewTab["data"] = JsonValue.CreateStringValue("");
-                    firstWebView2.CoreWebView2.PostWebMessageAsJson(JsonAddNewTab.ToString());
+                    PostToHomePage(firstWebView2, JsonAddNewTab.ToString());
                 }
             }
             catch (Exception ex)

@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Windows.Data.Json;
+using Windows.Foundation;
 using Windows.ApplicationModel.Core;
 using Evdeza.Logging;
 
@@ -284,6 +285,34 @@ namespace ShowWinUI.ViewModel
             catch (Exception ex)
             {
                 Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeViewModel.cs(GoToHomeTab Method: {ex.Message}");
+            }
+        }
+
+        /// <summary>
+        /// Posts a message to the home tab's page. A home tab that was never shown has no
+        /// CoreWebView2 yet, so it is shown and the message goes once its page has loaded.
+        /// </summary>
+        public void PostToHomePage(WebView2 homeWebView, string message)
+        {
+            try
+            {
+                if (homeWebView.CoreWebView2 != null)
+                {
+                    homeWebView.CoreWebView2.PostWebMessageAsJson(message);
+                    return;
+                }
+                TypedEventHandler<WebView2, CoreWebView2NavigationCompletedEventArgs> postOnLoad = null;
+                postOnLoad = (sender, args) =>
+                {
+                    sender.NavigationCompleted -= postOnLoad;
+                    sender.CoreWebView2.PostWebMessageAsJson(message);
+                };
+                homeWebView.NavigationCompleted += postOnLoad;
+                GoToHomeTab();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeViewModel.cs(PostToHomePage Method: {ex.Message}");
             }
         }
 

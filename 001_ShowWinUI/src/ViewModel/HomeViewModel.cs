@@ -1004,7 +1004,7 @@ namespace ShowWinUI.ViewModel
                                 ["data"] = dataObject
                             };
 
-                            selectedWebView.CoreWebView2.PostWebMessageAsJson(jsonObject.ToString());
+                            PostToHomePage(selectedWebView, jsonObject.ToString());
 
                         }
                     }
