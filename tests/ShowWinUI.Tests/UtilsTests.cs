@@ -40,6 +40,13 @@ namespace ShowWinUI.Tests
             Assert.Equal(expected, StaticStrings.ReplaceDomain(url, "show.example.org"));
         }
 
+        [Fact]
+        public async Task MakeApiCallAsync_GivesNullWhenTheCallFails()
+        {
+            // Nothing listens on port 1 of this machine, so the connection is refused.
+            Assert.Null(await StaticStrings.MakeApiCallAsync("http://localhost:1/"));
+        }
+
         [Theory]
         [InlineData("{\"a\":[1,2]}", true)]
         [InlineData("42", true)]

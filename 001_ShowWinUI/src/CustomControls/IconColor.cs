@@ -1,7 +1,6 @@
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
-using System.Drawing;
 
 namespace ShowWinUI.CustomControls
 {
@@ -12,9 +11,9 @@ namespace ShowWinUI.CustomControls
     {
         // Register the attached property Icon Color    
         public static readonly DependencyProperty ColorProperty =
-            DependencyProperty.RegisterAttached("Foreground", typeof(Brush), typeof(IconColor), new PropertyMetadata(Color.Black));
+            DependencyProperty.RegisterAttached("Foreground", typeof(Brush), typeof(IconColor), new PropertyMetadata(null));
         /// <summary>
-        /// The cast to Brush needs a Brush value to have been set.
+        /// Null when no brush was set.
         /// </summary>
         public static Brush GetForeground(TabViewItem tabViewItem)
         {

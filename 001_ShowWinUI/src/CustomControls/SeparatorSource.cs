@@ -8,10 +8,10 @@ namespace ShowWinUI.CustomControls
     /// </summary>
     public class SeparatorSource
     {
-        public static readonly DependencyProperty SeparatorProperty = DependencyProperty.RegisterAttached("Separator", typeof(Visibility), typeof(SeparatorSource), new PropertyMetadata(string.Empty));
+        public static readonly DependencyProperty SeparatorProperty = DependencyProperty.RegisterAttached("Separator", typeof(Visibility), typeof(SeparatorSource), new PropertyMetadata(Visibility.Visible));
 
         /// <summary>
-        /// The cast needs a Visibility value to have been set first.
+        /// Visible when no value was set.
         /// </summary>
         public static Visibility GetSeparator(TabView tabView)
         {

@@ -202,8 +202,8 @@ namespace ShowWinUI.Utils
             catch (Exception ex)
             {
                 Logger.Error(LogManager.GetCallerInfo(), $"Error in StaticStrings.cs(MakeApiCallAsync Method: " + ex.Message);
-                // Handle the case where the URL is not valid
-                return apiUrl;
+                // A failed call gives null, never a body
+                return null;
             }
 
         }

@@ -481,7 +481,11 @@ namespace ShowWinUI.View
             try
             {
                 args.Handled = true;
-                await Windows.System.Launcher.LaunchUriAsync(new Uri(args.Uri));
+                // Only web addresses go to the system browser; any other scheme could start an
+                // arbitrary protocol handler or file.
+                var uri = new Uri(args.Uri);
+                if (uri.Scheme == Uri.UriSchemeHttps || uri.Scheme == Uri.UriSchemeHttp)
+                    await Windows.System.Launcher.LaunchUriAsync(uri);
             }
             catch (Exception ex)
             {

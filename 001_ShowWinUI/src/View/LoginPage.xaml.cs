@@ -27,6 +27,7 @@ namespace ShowWinUI.View
         public ShowWinUI.ViewModel.LoginPageViewModel ViewModel { get; set; }
 
         private DateTime _lastEventTime = DateTime.MinValue;
+        private bool _recheckPending;
         public WebView2 nmWebview2 = new WebView2();
         public LoginPage()
         {
@@ -40,12 +41,18 @@ namespace ShowWinUI.View
             {
                 var now = DateTime.Now;
                 // Network status events can arrive in bursts; any event within 500 ms of the last
-                // handled one is dropped, so a burst triggers only one status check.
+                // handled one is dropped, and one check follows once the 500 ms have passed, so a
+                // burst triggers a status check at its start and one at its end.
                 if ((now - _lastEventTime).TotalMilliseconds < 500)
+                {
+                    if (!_recheckPending)
+                    {
+                        _recheckPending = true;
+                        _ = Task.Delay(500).ContinueWith(_ => { _recheckPending = false; NetworkInformation_NetworkStatusChanged(sender); });
+                    }
                     return;
+                }
 
-                // The timestamp is updated only when an event is handled, so a steady stream
-                // spaced under 500 ms apart keeps being dropped after the first.
                 _lastEventTime = now;
 
                 CheckNetworkStatus();
@@ -215,7 +222,8 @@ namespace ShowWinUI.View
 
         /// <summary>
         /// Set up only when the parameter carries a non-empty GlobalPopupUrl. Each such navigation
-        /// adds another WebView2 to the grid and subscribes to NetworkStatusChanged again.
+        /// makes a new page with its own WebView2; the page subscribes to NetworkStatusChanged
+        /// until the frame navigates away from it.
         /// </summary>
         protected async override void OnNavigatedTo(NavigationEventArgs e)
         {
@@ -261,6 +269,19 @@ namespace ShowWinUI.View
             catch (Exception ex)
             {
                 Logger.Error($"Error in LoginPage.cs(OnNavigatedTo Method: {ex.Message}");
+            }
+        }
+
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            try
+            {
+                base.OnNavigatedFrom(e);
+                NetworkInformation.NetworkStatusChanged -= NetworkInformation_NetworkStatusChanged;
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in LoginPage.cs(OnNavigatedFrom Method: {ex.Message}");
             }
         }
 

@@ -72,8 +72,8 @@ namespace ShowWinUI.ViewModel
                     GoToHomeTab(@"");
 
                     // The Java converter's exit code selects the branch: 0 success, 1 conversion
-                    // failure, 2 password needed or wrong, 108 native error; any other code falls
-                    // through without a status message.
+                    // failure, 2 password needed or wrong; 108 (native error) and any other code
+                    // fail too.
                     var (outputFile, exitCode) = await JavaExecutor.RunJarAsync(storageFile2.Path, importConvertedFolder.Path, storageFile2.DisplayName, isJson, passwordToUse, importUserFolder.Path);
 
                     if (exitCode == 0)
@@ -99,9 +99,10 @@ namespace ShowWinUI.ViewModel
                         if (pwd != IsImportPasswordPopUpClosed)
                             await ImportToPptxConversion(nativeImport, isJson, storageFile2, pwd, importMenuClicked, openWithFile, filePath, isCloudImport);
                     }
-                    else if (exitCode == 108) // native error
+                    else // 108 native error, or an unexpected exit code
                     {
-                        Logger.Error(LogManager.GetCallerInfo(), $"Native error during conversion: {outputFile}");
+                        PostMessageForImportingStatus("Failed", storageFile2.DisplayName);
+                        Logger.Error(LogManager.GetCallerInfo(), $"Native error during conversion ({exitCode}): {outputFile}");
                     }
                 }
                 else if (!nativeImport && openWithFile)
@@ -118,20 +119,26 @@ namespace ShowWinUI.ViewModel
             }
             catch (Exception ex)
             {
-                // Only the message is logged; the stack trace is not kept.
+                // Only the message is logged; the stack trace is not kept. The page is told the
+                // import failed, so it does not keep showing a conversion in progress.
                 Logger.Error(LogManager.GetCallerInfo(), "Error in ImportToPptxConversion: " + ex.Message);
+                PostMessageForImportingStatus("Failed", storageFile?.DisplayName ?? "");
             }
         }
 
         /// <summary>
         /// async void: exceptions are caught here because a caller cannot await this method or see
         /// its failures. A malformed uri throws in the Uri constructor and is logged the same way.
+        /// Only web addresses are launched; any other scheme could start an arbitrary protocol
+        /// handler or file.
         /// </summary>
         private async void LaunchUriInDefaultBrowser(string uri)
         {
             try
             {
-                await Windows.System.Launcher.LaunchUriAsync(new Uri((uri)));
+                var webUri = new Uri((uri));
+                if (webUri.Scheme == Uri.UriSchemeHttps || webUri.Scheme == Uri.UriSchemeHttp)
+                    await Windows.System.Launcher.LaunchUriAsync(webUri);
             }
             catch (Exception ex)
             {
@@ -319,10 +326,17 @@ namespace ShowWinUI.ViewModel
         private async void HandleActivatedFile(string obj)
         {
             // The activation argument may hold several entries separated by '|'; only the first
-            // path is opened. This method has no try/catch, so a missing file throws out of the
-            // async void.
-            var file = await Windows.Storage.StorageFile.GetFileFromPathAsync(obj.Split('|').FirstOrDefault());
-            await HandleActivatedFileAsync(file);
+            // path is opened. A missing or invalid path is logged here, as a throw out of the
+            // async void would end the program.
+            try
+            {
+                var file = await Windows.Storage.StorageFile.GetFileFromPathAsync(obj.Split('|').FirstOrDefault());
+                await HandleActivatedFileAsync(file);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(HandleActivatedFile Method: " + ex.Message);
+            }
         }
     }
 }

@@ -284,7 +284,7 @@ namespace ShowWinUI.ViewModel
                                 if (frame != null && frame.Content != null)
                                 {
                                     var childWindowContent = frame.Content as AppWindowPage;
-                                    if (childWindowContent.appWindowViewModel.WebView2.CoreWebView2.Source == sender.Source)
+                                    if (childWindowContent.appWindowViewModel.WebView2?.CoreWebView2?.Source == sender.Source)
                                     {
                                         tabNativeData["TabId"] = JsonValue.CreateStringValue(item.TabId.ToString());
                                         tabNativeData["childWindowId"] = JsonValue.CreateStringValue(Convert.ToString(childWindowContent.appWindowViewModel.ChildWindowId));
@@ -303,7 +303,7 @@ namespace ShowWinUI.ViewModel
                                 if (frame != null && frame.Content != null)
                                 {
                                     var childWindowContent = frame.Content as AppWindowPage;
-                                    if (childWindowContent.appWindowViewModel.WebView2.CoreWebView2.Source == sender.Source)
+                                    if (childWindowContent.appWindowViewModel.WebView2?.CoreWebView2?.Source == sender.Source)
                                     {
                                         tabNativeData["TabId"] = JsonValue.CreateStringValue(item.TabId.ToString());
                                         tabNativeData["childWindowId"] = JsonValue.CreateStringValue(Convert.ToString(childWindowContent.appWindowViewModel.ChildWindowId));
@@ -322,7 +322,7 @@ namespace ShowWinUI.ViewModel
                                 if (frame != null && frame.Content != null)
                                 {
                                     var responseWindowContent = frame.Content as AppWindowPage;
-                                    if (responseWindowContent.appWindowViewModel.WebView2.CoreWebView2.Source == sender.Source)
+                                    if (responseWindowContent.appWindowViewModel.WebView2?.CoreWebView2?.Source == sender.Source)
                                     {
                                         tabNativeData["TabId"] = JsonValue.CreateStringValue(item.TabId.ToString());
                                         tabNativeData["childWindowId"] = JsonValue.CreateStringValue(Convert.ToString(responseWindowContent.appWindowViewModel.ChildWindowId));
@@ -342,7 +342,7 @@ namespace ShowWinUI.ViewModel
                         var webview = grid.Children.FirstOrDefault() as WebView2;
                         if (webview != null)
                         {
-                            if (webview.CoreWebView2.Source == sender.Source)
+                            if (webview.CoreWebView2?.Source == sender.Source)
                             {
                                 tabNativeData["TabId"] = JsonValue.CreateStringValue(item.TabId.ToString());
                                 tabNativeData["childWindowId"] = JsonValue.CreateStringValue(Convert.ToString(""));
@@ -382,7 +382,7 @@ namespace ShowWinUI.ViewModel
                 {
                     var grid = item.DataContent as Grid;
                     var webview = grid.Children.FirstOrDefault() as WebView2;
-                    if (webview.CoreWebView2.Source == sender.Source)
+                    if (webview?.CoreWebView2?.Source == sender.Source)
                     {
                         jsonObject["data"] = JsonValue.CreateStringValue(item.CreatorData_HiddenTab);
                         sender.PostWebMessageAsJson(jsonObject.ToString());
@@ -496,6 +496,9 @@ namespace ShowWinUI.ViewModel
             }
         }
 
+        // One file operation at a time: a message waits until the one before it is done.
+        private readonly SemaphoreSlim webViewCacheLock = new SemaphoreSlim(1, 1);
+
         /// <summary>
         /// Write, update, delete or read a key in the configuration file
         /// </summary>
@@ -503,6 +506,7 @@ namespace ShowWinUI.ViewModel
         /// <param name="data"></param>
         public async void readAndWriteFile(CoreWebView2 sender,string data)
         {
+            await webViewCacheLock.WaitAsync();
             try
             {
                 var jsonObject = new JsonObject();
@@ -546,6 +550,10 @@ namespace ShowWinUI.ViewModel
             catch (Exception ex)
             {
                 Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(writeFile Method: " + ex.Message);
+            }
+            finally
+            {
+                webViewCacheLock.Release();
             }
         }
 

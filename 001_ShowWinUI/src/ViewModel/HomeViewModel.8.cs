@@ -129,7 +129,7 @@ namespace ShowWinUI.ViewModel
                                         // The page's noOfFiles caps how many clipboard items are
                                         // examined; a missing value leaves the cap at zero, so no
                                         // image is returned at all, and a value outside the Int16
-                                        // range throws and drops the whole response.
+                                        // range throws, so the page gets the empty defaults.
                                         TotalFileCount = Convert.ToInt16(noOfFiles);
                                     }
                                 }
@@ -219,8 +219,8 @@ namespace ShowWinUI.ViewModel
                             }
 
 
-                            // Only reached when every clipboard read succeeds; any failure above
-                            // falls into the empty catch and the page receives no response at all.
+                            // Only reached when every clipboard read succeeds; after a failure
+                            // above, the catch answers with the empty defaults.
                             Response_getClipbardFromWindows["operation"] = JsonValue.CreateStringValue("Response_getClipboardFromWindows");
 
                             
@@ -236,8 +236,12 @@ namespace ShowWinUI.ViewModel
 
                             coreWebView2.PostWebMessageAsJson(Response_getClipbardFromWindows.ToString());
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            Logger.Error(Evdeza.Logging.LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(ResponseClipboardDataToWeb Method: " + ex.Message);
+                            Response_getClipbardFromWindows["operation"] = JsonValue.CreateStringValue("Response_getClipboardFromWindows");
+                            Response_getClipbardFromWindows["data"] = JsonValue.CreateStringValue(data.ToString());
+                            coreWebView2.PostWebMessageAsJson(Response_getClipbardFromWindows.ToString());
                         }
                     }
                 }
