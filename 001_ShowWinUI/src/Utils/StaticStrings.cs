@@ -150,7 +150,9 @@ namespace ShowWinUI.Utils
             try
             {
                 Uri uri = new Uri(originalUrl);
-                return originalUrl.Replace(uri.Host, newDomain);
+                // Only the host after the scheme is swapped; Uri lowercases it, so case is ignored.
+                int hostStart = originalUrl.IndexOf(uri.Host, uri.Scheme.Length, StringComparison.OrdinalIgnoreCase);
+                return originalUrl.Remove(hostStart, uri.Host.Length).Insert(hostStart, newDomain);
             }
             catch (UriFormatException ex)
             {

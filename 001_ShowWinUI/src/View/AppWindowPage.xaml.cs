@@ -120,8 +120,8 @@ namespace ShowWinUI.View
                     window.AppWindow.TitleBar.ButtonBackgroundColor = lightbg;
                     window.AppWindow.TitleBar.ButtonForegroundColor = lightfg;
                     window.AppWindow.TitleBar.ButtonHoverBackgroundColor = lighthigh;
-                    window.AppWindow.TitleBar.ButtonPressedBackgroundColor = lightbg;
-                    window.AppWindow.TitleBar.ButtonPressedForegroundColor = lightbg;
+                    window.AppWindow.TitleBar.ButtonPressedBackgroundColor = lightpresedSec;
+                    window.AppWindow.TitleBar.ButtonPressedForegroundColor = lightinactivefc;
                     window.AppWindow.TitleBar.ButtonInactiveBackgroundColor = lightbg;
                     window.AppWindow.TitleBar.ButtonInactiveForegroundColor = lightfg;
                     window.AppWindow.TitleBar.InactiveBackgroundColor = lightbg;

@@ -115,16 +115,15 @@ namespace ShowWinUI.View
                 var darkPressColor = ColorHelper.ToColor("#414450");
                 var darkForeground = ColorHelper.ToColor("#FFFFFF");
 
-                // In light mode the pressed background and pressed foreground are both the bar
-                // colour, unlike dark mode, which uses separate press colours.
+                // Each mode has its own press colours.
                 if (Mode == "Light")
                 {
                     ViewModel.MainWindow_VM.MainAppWindow.TitleBar.BackgroundColor = lightThemeColor;
                     ViewModel.MainWindow_VM.MainAppWindow.TitleBar.ButtonBackgroundColor = lightThemeColor;
                     ViewModel.MainWindow_VM.MainAppWindow.TitleBar.ButtonForegroundColor = lightThemeIconColor;
                     ViewModel.MainWindow_VM.MainAppWindow.TitleBar.ButtonHoverBackgroundColor = lightThemeHoverColor;
-                    ViewModel.MainWindow_VM.MainAppWindow.TitleBar.ButtonPressedBackgroundColor = lightThemeColor;
-                    ViewModel.MainWindow_VM.MainAppWindow.TitleBar.ButtonPressedForegroundColor = lightThemeColor;
+                    ViewModel.MainWindow_VM.MainAppWindow.TitleBar.ButtonPressedBackgroundColor = lightPressColor;
+                    ViewModel.MainWindow_VM.MainAppWindow.TitleBar.ButtonPressedForegroundColor = lightForeground;
                     ViewModel.MainWindow_VM.MainAppWindow.TitleBar.ButtonInactiveBackgroundColor = lightThemeColor;
                     ViewModel.MainWindow_VM.MainAppWindow.TitleBar.ButtonInactiveForegroundColor = lightThemeIconColor;
                     ViewModel.MainWindow_VM.MainAppWindow.TitleBar.InactiveBackgroundColor = lightThemeColor;
@@ -589,8 +588,9 @@ namespace ShowWinUI.View
                             var childWebview = (item.DataContent as Grid).Children.FirstOrDefault() as WebView2;
                             if (childWebview != null && childWebview.CoreWebView2 != null)
                             {
-                                // This handler is attached on every selection, so selecting the
-                                // same tab again adds the handler again.
+                                // Removed before it is attached, so selecting the same tab again
+                                // leaves the handler attached once.
+                                childWebview.CoreWebView2.SourceChanged -= ViewModel.CoreWebView2_SourceChanged;
                                 childWebview.CoreWebView2.SourceChanged += ViewModel.CoreWebView2_SourceChanged;
                                 // The add button is disabled while the selected tab's URL is
                                 // classed as "new" by UrlSeperation.
@@ -938,15 +938,14 @@ namespace ShowWinUI.View
         }
 
         /// <summary>
-        /// The comparison uses the TabView as sender, not the dragged tab, so the cancellation
-        /// depends on what TabItems[0] holds.
+        /// The home tab, the first item of the tab list, is never dragged.
         /// </summary>
         private void nmTabView_TabDragStarting(TabView sender, TabViewTabDragStartingEventArgs args)
         {
             try
             {
-                object richTextBlock = sender;
-                if (nmTabView.TabItems[0] == richTextBlock)
+                object richTextBlock = args.Item;
+                if (ViewModel.TabViewList.FirstOrDefault() == richTextBlock)
                 {
                     args.Cancel = true;
                 }

@@ -326,7 +326,7 @@ namespace ShowWinUI.ViewModel
                             }
                             TabViewModel.IsSelected = true;
                             firstWebView2.CoreWebView2.Navigate(Url);
-                            TabSelectedIndex = 0;
+                            TabSelectedIndex = index1;
                             return true;
                         }
                     }

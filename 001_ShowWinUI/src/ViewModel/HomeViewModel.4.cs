@@ -77,15 +77,15 @@ namespace ShowWinUI.ViewModel
                 if (Mode == "Light")
                 {
                     window.AppWindow.TitleBar.BackgroundColor = TitleBar_Background_Light;
-                    window.AppWindow.TitleBar.ButtonBackgroundColor = Button_Foreground_Idle_Light;
-                    window.AppWindow.TitleBar.ButtonForegroundColor = Button_Background_PressedHover_Light;
-                    window.AppWindow.TitleBar.ButtonHoverBackgroundColor = Button_Foreground_Inactive_Light;
-                    window.AppWindow.TitleBar.ButtonPressedBackgroundColor = Button_Foreground_Idle_Light;
-                    window.AppWindow.TitleBar.ButtonPressedForegroundColor = TitleBar_Background_Light;
+                    window.AppWindow.TitleBar.ButtonBackgroundColor = Button_Background_Idle_Light;
+                    window.AppWindow.TitleBar.ButtonForegroundColor = Button_Foreground_Idle_Light;
+                    window.AppWindow.TitleBar.ButtonHoverBackgroundColor = Button_Background_Inactive_Light;
+                    window.AppWindow.TitleBar.ButtonPressedBackgroundColor = Button_Background_Idle_Light;
+                    window.AppWindow.TitleBar.ButtonPressedForegroundColor = Button_Foreground_PressedHover_Light;
                     window.AppWindow.TitleBar.ButtonInactiveBackgroundColor = TitleBar_Background_Light;
-                    window.AppWindow.TitleBar.ButtonInactiveForegroundColor = Button_Background_PressedHover_Light;
+                    window.AppWindow.TitleBar.ButtonInactiveForegroundColor = Button_Foreground_Inactive_Light;
                     window.AppWindow.TitleBar.InactiveBackgroundColor = TitleBar_Background_Light;
-                    window.AppWindow.TitleBar.ButtonHoverForegroundColor = Button_Background_PressedHover_Light;
+                    window.AppWindow.TitleBar.ButtonHoverForegroundColor = Button_Foreground_PressedHover_Light;
                 }
                 else if (Mode == "Dark")
                 {
