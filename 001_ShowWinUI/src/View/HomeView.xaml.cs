@@ -1040,7 +1040,7 @@ namespace ShowWinUI.View
         }
         /// <summary>
         /// Shows the spinner during the Store query, then always shows the result popup; on failure
-        /// both are hidden.
+        /// both are hidden and the title bar gets its normal colours back.
         /// </summary>
         private async Task CheckForUpdatesAsync()
         {
@@ -1074,6 +1074,7 @@ namespace ShowWinUI.View
             {
                 nmLoader.Visibility = Visibility.Collapsed;
                 nmCheckforUpdatePopUp.Visibility = Visibility.Collapsed;
+                ViewModel.ThemeHeader(ViewModel.SavedTheme, ViewModel.MainWindow_VM.MainWindow_cs);
                 Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeView.cs(CheckForUpdatesAsync Method: "+ ex.Message);
             }
 

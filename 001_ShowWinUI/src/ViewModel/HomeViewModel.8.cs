@@ -315,7 +315,7 @@ namespace ShowWinUI.ViewModel
                     CreatingTabViewUI();
                     ListingPageUIFunctionality();
 
-                    unclosedTabs.Remove(lastClosed);
+                    unclosedTabs.RemoveAt(unclosedTabs.Count - 1);
 
                     // The stored list is cleared and the remaining entries are written back in
                     // their original order, keeping the last one as the next to reopen.

@@ -357,7 +357,7 @@ namespace ShowWinUI.ViewModel
             set
             {
                 hiddenBackgroundGrid = value;
-                RaisePropertyChanged("Grid");
+                RaisePropertyChanged("HiddenBackgroundGrid");
             }
 
         }
