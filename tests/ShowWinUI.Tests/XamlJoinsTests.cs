@@ -18,7 +18,7 @@ namespace ShowWinUI.Tests
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "ShowWinUI.sln")))
                 dir = dir.Parent;
-            return XDocument.Load(Path.Combine(dir.FullName, "001_ShowWinUI", "src", relativePath));
+            return XDocument.Load(Path.Combine(dir.FullName, "ShowWinUI", "src", relativePath));
         }
 
         private static Type ElementType(XName name)
