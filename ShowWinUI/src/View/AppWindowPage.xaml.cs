@@ -55,13 +55,13 @@ namespace ShowWinUI.View
             {
                 var currentTheme = sender.ActualTheme.ToString();
                 ShowCommonUtil.SetValueToLocalSettings("SelectedThemes", currentTheme);
-                var slight = Convert.ToString(ShowCommonUtil.GetValueFromLocalSettings("SelectedThemes"));
+                var savedTheme = Convert.ToString(ShowCommonUtil.GetValueFromLocalSettings("SelectedThemes"));
                 if (appWindowViewModel.CurrentWindow != null)
                 {
-                    ThemeHeader(slight, appWindowViewModel.CurrentWindow);
+                    ThemeHeader(savedTheme, appWindowViewModel.CurrentWindow);
                 }
             }
-            catch (Exception ex) { Logger.Error(LogManager.GetCallerInfo(), "Error in HomeView.cs(OnThemeChanged Method: " + ex.Message); }
+            catch (Exception ex) { Logger.Error(LogManager.GetCallerInfo(), "Error in AppWindowPage.cs(OnThemeChanged Method: " + ex.Message); }
         }
 
         private void WebMessageFromParent(object sender, EventArgs e)
@@ -105,8 +105,8 @@ namespace ShowWinUI.View
                 var lightbg = ColorHelper.ToColor("#E4E4E4");
                 var lightfg = ColorHelper.ToColor("#454545");
                 var lighthigh = ColorHelper.ToColor("#F2F2F2");
-                var lightpresedSec = ColorHelper.ToColor("#FFFFFF");
-                var lightinactivefc = ColorHelper.ToColor("#111111");
+                var lightPressedBg = ColorHelper.ToColor("#FFFFFF");
+                var lightPressedFg = ColorHelper.ToColor("#111111");
 
                 var darkbg = ColorHelper.ToColor("#202020");
                 var darkfg = ColorHelper.ToColor("#EFEFEF");
@@ -120,8 +120,8 @@ namespace ShowWinUI.View
                     window.AppWindow.TitleBar.ButtonBackgroundColor = lightbg;
                     window.AppWindow.TitleBar.ButtonForegroundColor = lightfg;
                     window.AppWindow.TitleBar.ButtonHoverBackgroundColor = lighthigh;
-                    window.AppWindow.TitleBar.ButtonPressedBackgroundColor = lightpresedSec;
-                    window.AppWindow.TitleBar.ButtonPressedForegroundColor = lightinactivefc;
+                    window.AppWindow.TitleBar.ButtonPressedBackgroundColor = lightPressedBg;
+                    window.AppWindow.TitleBar.ButtonPressedForegroundColor = lightPressedFg;
                     window.AppWindow.TitleBar.ButtonInactiveBackgroundColor = lightbg;
                     window.AppWindow.TitleBar.ButtonInactiveForegroundColor = lightfg;
                     window.AppWindow.TitleBar.InactiveBackgroundColor = lightbg;
@@ -367,9 +367,7 @@ namespace ShowWinUI.View
                     sender.CoreWebView2.Settings.UserAgent = showUWP_UserAgent;
                 else
                 {
-                    string UserAgent = "";
-                    UserAgent = sender.CoreWebView2.Settings.UserAgent + " ShowUWP(" + AppVersion + ")ShowJRE";
-                    sender.CoreWebView2.Settings.UserAgent = UserAgent;
+                    sender.CoreWebView2.Settings.UserAgent = sender.CoreWebView2.Settings.UserAgent + " ShowUWP(" + AppVersion + ")ShowJRE";
                 }
 
                 sender.CoreWebView2.SetVirtualHostNameToFolderMapping(
@@ -428,7 +426,7 @@ namespace ShowWinUI.View
                 return false;
             if (string.Equals(requested.Host, "local", StringComparison.OrdinalIgnoreCase))
                 return true;
-            return Uri.TryCreate(Convert.ToString(appWindowViewModel.ChildUrl), UriKind.Absolute, out var child)
+            return Uri.TryCreate(appWindowViewModel.ChildUrl, UriKind.Absolute, out var child)
                 && Uri.Compare(requested, child, UriComponents.SchemeAndServer, UriFormat.Unescaped, StringComparison.OrdinalIgnoreCase) == 0;
         }
 
@@ -549,13 +547,13 @@ namespace ShowWinUI.View
                             CopyText(data);
                             break;
                         case "closeCurrentWindow":
-                            closeMultiWindow_child(native.ToString());
+                            closeMultiWindow_child(native);
                             break;
                         case "postToParentWindow":
-                            postToParentVersion(data.ToString(), native.ToString());
+                            postToParentVersion(data, native);
                             break;
                         case "postAcrossTabs":
-                            HomeViewModel.postAcrossTabs_WM(data, native.ToString());
+                            HomeViewModel.postAcrossTabs_WM(data, native);
                             break;
                         case "Action_getTabID":
                             HomeViewModel.getTabID_WM(sender);
@@ -659,26 +657,23 @@ namespace ShowWinUI.View
                 var dataPackage = new DataPackage();
                 if (htmlData != null)
                 {
-                    var HtmlPackageFold = htmlData.ToString();
+                    var html = htmlData.ToString();
 
-                    if (!string.IsNullOrEmpty(HtmlPackageFold))
+                    if (!string.IsNullOrEmpty(html))
                     {
-                        var htmlpackage = dataPackage;
-
-                        htmlpackage.SetHtmlFormat(HtmlFormatHelper.CreateHtmlFormat(HtmlPackageFold));
-                        Windows.ApplicationModel.DataTransfer.Clipboard.SetContent(htmlpackage);
+                        dataPackage.SetHtmlFormat(HtmlFormatHelper.CreateHtmlFormat(html));
+                        Windows.ApplicationModel.DataTransfer.Clipboard.SetContent(dataPackage);
                     }
 
                 }
                 if (textData != null)
                 {
-                    var TextPackageFold = textData.ToString();
+                    var text = textData.ToString();
 
-                    if (!String.IsNullOrEmpty(TextPackageFold))
+                    if (!String.IsNullOrEmpty(text))
                     {
-                        var textPackage = dataPackage;
-                        textPackage.SetText(TextPackageFold);
-                        Windows.ApplicationModel.DataTransfer.Clipboard.SetContent(textPackage);
+                        dataPackage.SetText(text);
+                        Windows.ApplicationModel.DataTransfer.Clipboard.SetContent(dataPackage);
                     }
                 }
             }

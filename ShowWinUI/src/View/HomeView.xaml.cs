@@ -234,7 +234,7 @@ namespace ShowWinUI.View
             }
             catch (Exception ep)
             {
-                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeView.cs(OpenAppInFullScreen Method: " + ep.Message);
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeView.cs(MainWindow_Activated Method: " + ep.Message);
             }
         }
 
@@ -319,14 +319,12 @@ namespace ShowWinUI.View
                                 var addingUrlList = new List<object>();
 
                                 var id = Convert.ToString(ShowCommonUtil.GetValueFromLocalSettings("Zuid", null, ""));
-                                foreach (var tabView in getTabViewList)
+                                foreach (var tabViewModel in getTabViewList)
                                 {
-                                    TabViewModel tabViewModel = tabView as TabViewModel;
-
                                     // A tab never shown has no CoreWebView2 yet; its Url is saved.
-                                    var getUrl = (tabViewModel.DataContent as Grid).Children.FirstOrDefault() as WebView2;
+                                    var browser = (tabViewModel.DataContent as Grid).Children.FirstOrDefault() as WebView2;
 
-                                    var currentUrl = getUrl?.CoreWebView2?.Source ?? tabViewModel.Url;
+                                    var currentUrl = browser?.CoreWebView2?.Source ?? tabViewModel.Url;
 
                                     // An offline error page is not saved; the tab's last saved URL
                                     // takes its place.
@@ -341,7 +339,7 @@ namespace ShowWinUI.View
                                     {
                                         Url = currentUrl,
                                         IsOpened = tabViewModel.IsSelected,
-                                        Zuid = id.ToString(),
+                                        Zuid = id,
                                     });
                                     urlList.Add(jsonData);
                                 }
@@ -349,10 +347,10 @@ namespace ShowWinUI.View
                                 // The JSON strings are parsed back into objects so "url_list" is
                                 // stored as one JSON array rather than an array of quoted strings.
                                 // For example, two tabs give [{...},{...}].
-                                foreach (var list in urlList)
+                                foreach (var tabJson in urlList)
                                 {
-                                    var url = JsonConvert.DeserializeObject(list);
-                                    addingUrlList.Add(url);
+                                    var tabEntry = JsonConvert.DeserializeObject(tabJson);
+                                    addingUrlList.Add(tabEntry);
                                 }
 
                                 string newIntegratedUrl = "";
@@ -440,11 +438,11 @@ namespace ShowWinUI.View
         {
             try
             {
-                var width = ViewModel.MainWindow_VM.MainWindow_cs.Bounds;
+                var bounds = ViewModel.MainWindow_VM.MainWindow_cs.Bounds;
                 double remainingWidth = rightSideHeaderWidth + leftSideHeaderWidth + 10;
                 double closeButtonWidth = ViewModel.MainWindow_VM.MainAppWindowTitleBar.RightInset;
 
-                double result = width.Width - closeButtonWidth - remainingWidth;
+                double result = bounds.Width - closeButtonWidth - remainingWidth;
 
                 WindowSize(result, closeButtonWidth);
 
@@ -672,8 +670,8 @@ namespace ShowWinUI.View
                     {
                         if (tabView.IsSelected)
                         {
-                            var browser = tabView.DataContent as Grid;
-                            var child = browser.Children.FirstOrDefault() as WebView2;
+                            var tabGrid = tabView.DataContent as Grid;
+                            var child = tabGrid.Children.FirstOrDefault() as WebView2;
 
                             if (child != null && child.CoreWebView2 != null)
                             {
@@ -870,8 +868,8 @@ namespace ShowWinUI.View
                     {
                         if (tabView.IsSelected)
                         {
-                            var browser = tabView.DataContent as Grid;
-                            var child = browser.Children.FirstOrDefault() as WebView2;
+                            var tabGrid = tabView.DataContent as Grid;
+                            var child = tabGrid.Children.FirstOrDefault() as WebView2;
 
                             if (child != null && child.CoreWebView2 != null)
                             {
@@ -944,8 +942,7 @@ namespace ShowWinUI.View
         {
             try
             {
-                object richTextBlock = args.Item;
-                if (ViewModel.TabViewList.FirstOrDefault() == richTextBlock)
+                if (ViewModel.TabViewList.FirstOrDefault() == args.Item)
                 {
                     args.Cancel = true;
                 }
@@ -1249,12 +1246,12 @@ namespace ShowWinUI.View
         {
             try
             {
-                var birthsAddButton = sender as CustomGrid;
-                birthsAddButton.ChangeCursor(Microsoft.UI.Input.InputSystemCursor.Create(Microsoft.UI.Input.InputSystemCursorShape.Hand));
+                var closeIcon = sender as CustomGrid;
+                closeIcon.ChangeCursor(Microsoft.UI.Input.InputSystemCursor.Create(Microsoft.UI.Input.InputSystemCursorShape.Hand));
             }
             catch (Exception ex)
             {
-                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeView.cs(nmLoginCloseIcon_PointerEntered Method: " + ex.Message);
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeView.cs(CustomGrid_PointerEntered Method: " + ex.Message);
             }
         }
 
@@ -1262,12 +1259,12 @@ namespace ShowWinUI.View
         {
             try
             {
-                var birthsAddButton = sender as CustomGrid;
-                birthsAddButton.ChangeCursor(Microsoft.UI.Input.InputSystemCursor.Create(Microsoft.UI.Input.InputSystemCursorShape.Arrow));
+                var closeIcon = sender as CustomGrid;
+                closeIcon.ChangeCursor(Microsoft.UI.Input.InputSystemCursor.Create(Microsoft.UI.Input.InputSystemCursorShape.Arrow));
             }
             catch (Exception ex)
             {
-                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeView.cs(nmLoginCloseIcon_PointerExited Method: " + ex.Message);
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeView.cs(CustomGrid_PointerExited Method: " + ex.Message);
             }
         }
 
@@ -1303,7 +1300,7 @@ namespace ShowWinUI.View
             }
             catch (Exception ex)
             {
-                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeView.cs(nmLoginCloseIcon_Tapped Method: " + ex.Message);
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeView.cs(CustomGrid_Tapped Method: " + ex.Message);
             }
         }
     }

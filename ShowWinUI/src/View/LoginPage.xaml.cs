@@ -289,7 +289,7 @@ namespace ShowWinUI.View
         {
             try
             {
-                string App_Version = Convert.ToString(ShowCommonUtil.GetValueFromLocalSettings("APP_Version"));
+                string appVersion = Convert.ToString(ShowCommonUtil.GetValueFromLocalSettings("APP_Version"));
                 string currentUserAgent = sender.CoreWebView2.Settings.UserAgent;
                 // The marker is appended only when absent, so re-initialising does not add it
                 // twice. For example, with APP_Version "2.1" the agent ends in "
@@ -300,9 +300,7 @@ namespace ShowWinUI.View
                 }
                 else
                 {
-                    string NewAgent = "";
-                    NewAgent = sender.CoreWebView2.Settings.UserAgent + $" ShowUWP({App_Version})ShowJRE";
-                    sender.CoreWebView2.Settings.UserAgent = NewAgent;
+                    sender.CoreWebView2.Settings.UserAgent = sender.CoreWebView2.Settings.UserAgent + $" ShowUWP({appVersion})ShowJRE";
                 }
                 sender.CoreWebView2.Settings.IsZoomControlEnabled = false;
                 sender.CoreWebView2.Settings.IsPinchZoomEnabled = false;

@@ -49,13 +49,13 @@ namespace ShowWinUI.ViewModel
             {
                 if (StaticBoolean.IsValidJson(Jsondata))
                 {
-                    JObject? json1 = JObject.Parse(Jsondata);
+                    JObject? requestJson = JObject.Parse(Jsondata);
 
-                    if (json1 != null)
+                    if (requestJson != null)
                     {
                         // A missing "files" key throws here and is logged by the outer catch; no
                         // response is posted to the page.
-                        string? files1 = json1["files"].ToString();
+                        string? fileLimitsJson = requestJson["files"].ToString();
 
                         JsonObject? Response_getClipbardFromWindows = new JsonObject();
 
@@ -101,9 +101,9 @@ namespace ShowWinUI.ViewModel
                                 plainText = dataPackageView.GetTextAsync().AsTask().Result;
                             }
 
-                            if (!string.IsNullOrEmpty(files1))
+                            if (!string.IsNullOrEmpty(fileLimitsJson))
                             {
-                                JObject? clip_obj = JObject.Parse(files1);
+                                JObject? clip_obj = JObject.Parse(fileLimitsJson);
 
                                 if (clip_obj != null)
                                 {
@@ -171,12 +171,10 @@ namespace ShowWinUI.ViewModel
 
                                                 ulong maxSizeInBytes;
 
-                                                string maxSizeString = MaxSize;
-
                                                 // If maxAllowedSizeBytes is missing or not an
                                                 // unsigned integer, the image is silently left out,
                                                 // with neither a success nor an error entry.
-                                                if (ulong.TryParse(maxSizeString, out maxSizeInBytes))
+                                                if (ulong.TryParse(MaxSize, out maxSizeInBytes))
                                                 {
                                                     if (Size < maxSizeInBytes)
                                                     {
@@ -263,7 +261,6 @@ namespace ShowWinUI.ViewModel
             try
             {
                 string htmlContentOnly = string.Empty;
-                List<Uri> imageUris = new();
 
                 // Regex for extracting the HTML content within <html> tags
                 string pattern = @"<html.*?>(.*?)<\/html>";
@@ -302,11 +299,11 @@ namespace ShowWinUI.ViewModel
         {
             try
             {
-                List<string>? unclosedTabs = ShowCommonUtil.GetRecentlyClosedTabs();
+                List<string>? closedTabs = ShowCommonUtil.GetRecentlyClosedTabs();
 
-                if (unclosedTabs != null && unclosedTabs.Count > 0)
+                if (closedTabs != null && closedTabs.Count > 0)
                 {
-                    var lastClosed = unclosedTabs.Last();
+                    var lastClosed = closedTabs.Last();
 
                     // The reopened tab is built from PrimaryUrl, so it must be set before the tab
                     // UI is created.
@@ -315,13 +312,13 @@ namespace ShowWinUI.ViewModel
                     CreatingTabViewUI();
                     ListingPageUIFunctionality();
 
-                    unclosedTabs.RemoveAt(unclosedTabs.Count - 1);
+                    closedTabs.RemoveAt(closedTabs.Count - 1);
 
                     // The stored list is cleared and the remaining entries are written back in
                     // their original order, keeping the last one as the next to reopen.
                     ShowCommonUtil.ClearRecentlyClosedTabs();
 
-                    foreach (var tab in unclosedTabs)
+                    foreach (var tab in closedTabs)
                     {
                         ShowCommonUtil.TabClosed(tab);
                     }
@@ -409,7 +406,7 @@ namespace ShowWinUI.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.Error(Evdeza.Logging.LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(CallWebView2 Method: " + ex.Message);
+                Logger.Error(Evdeza.Logging.LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(ImportPresentationClick Method: " + ex.Message);
             }
         }
 

@@ -268,7 +268,7 @@ namespace ShowWinUI.ViewModel
                 // setup runs are not lost.
                 sender.CoreWebView2.WebMessageReceived += WebMessageReceived;
                 string? version = Convert.ToString(ShowCommonUtil.GetValueFromLocalSettings("APP_Version"));
-                string? UserAgent = "";
+                string? newUserAgent = "";
                 string? currentUserAgent = sender.CoreWebView2.Settings.UserAgent;
                 // If the marker is already in the user agent, the string is written back
                 // unchanged, so the suffix is never appended twice.
@@ -282,13 +282,13 @@ namespace ShowWinUI.ViewModel
                     if (isStoreBuild == true)
                     {
                         // With version "1.2", the user agent ends in " ShowUWP(1.2)ShowJRE".
-                        UserAgent = sender.CoreWebView2.Settings.UserAgent + " ShowUWP(" + version + ")ShowJRE";
-                        sender.CoreWebView2.Settings.UserAgent = UserAgent;
+                        newUserAgent = sender.CoreWebView2.Settings.UserAgent + " ShowUWP(" + version + ")ShowJRE";
+                        sender.CoreWebView2.Settings.UserAgent = newUserAgent;
                     }
                     else
                     {
-                        UserAgent = sender.CoreWebView2.Settings.UserAgent + " ShowUWP(" + version + ")ShowJRE";
-                        sender.CoreWebView2.Settings.UserAgent = UserAgent;
+                        newUserAgent = sender.CoreWebView2.Settings.UserAgent + " ShowUWP(" + version + ")ShowJRE";
+                        sender.CoreWebView2.Settings.UserAgent = newUserAgent;
                     }
                 }
 

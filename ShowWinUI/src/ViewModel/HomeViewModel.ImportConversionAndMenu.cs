@@ -45,10 +45,10 @@ namespace ShowWinUI.ViewModel
             {
                 // With no file given, the picker asks for one; a cancelled picker gives null.
                 StorageFile? pickedFile = nativeImport ? await FilePickerMethod(storageFile) : null;
-                StorageFile? storageFile2 = pickedFile != null ? await GetStorageFileAsync(pickedFile) : null;
+                StorageFile? importFile = pickedFile != null ? await GetStorageFileAsync(pickedFile) : null;
 
                 // The picker returned nothing, so there is nothing to convert.
-                if (nativeImport && storageFile2 == null)
+                if (nativeImport && importFile == null)
                 {
                     PostMessageForImportingStatus("FileNotChosen", "");
                     Logger.Error(LogManager.GetCallerInfo(), "Picker opened, but no file was selected");
@@ -57,51 +57,51 @@ namespace ShowWinUI.ViewModel
 
                 // The temp folders are prepared before either branch, because both the converter
                 // output and the file-association copy are written into them.
-                var (fileAssocFolder, importConvertedFolder, importUserFolder) = await WebViewInit();
+                var (fileAssocFolder, importConvertedFolder, temDataFolder) = await PrepareTempFoldersAsync();
 
-                if (nativeImport && storageFile2 != null)
+                if (nativeImport && importFile != null)
                 {
-                    string passwordToUse = await ResolvePasswordAsync(storageFile2, passwordParam);
+                    string passwordToUse = await ResolvePasswordAsync(importFile, passwordParam);
                     // The sentinel value means the user closed the password popup, so the import
                     // stops without posting any status.
                     if (passwordToUse == IsImportPasswordPopUpClosed)
                         return;
 
-                    PostMessageForImportingStatus("Converting", storageFile2.DisplayName);
+                    PostMessageForImportingStatus("Converting", importFile.DisplayName);
                     // Switches to the home tab so the conversion status is shown there.
-                    GoToHomeTab(@"");
+                    GoToHomeTab("");
 
                     // The Java converter's exit code selects the branch: 0 success, 1 conversion
                     // failure, 2 password needed or wrong; 108 (native error) and any other code
                     // fail too.
-                    var (outputFile, exitCode) = await JavaExecutor.RunJarAsync(storageFile2.Path, importConvertedFolder.Path, storageFile2.DisplayName, isJson, passwordToUse, importUserFolder.Path);
+                    var (outputFile, exitCode) = await JavaExecutor.RunJarAsync(importFile.Path, importConvertedFolder.Path, importFile.DisplayName, isJson, passwordToUse, temDataFolder.Path);
 
                     if (exitCode == 0)
                     {
                         // The converted file is read back through the virtual host mapped to
                         // VirtualHostFolder, so the editor loads it by URL and not by a local
                         // path; the name is the source file's display name plus ".zslides".
-                        var tempUniqueFilename = "https://showWindowsVirtualHostFolderAccess/pptxConversion/" + $@"{storageFile2.DisplayName}" + ".zslides";
+                        var convertedFileUrl = "https://showWindowsVirtualHostFolderAccess/pptxConversion/" + importFile.DisplayName + ".zslides";
 
-                        await SendConversionResultAsync(storageFile2.Path, new string[] { tempUniqueFilename }, importMenuClicked, openWithFile, nativeImport, storageFile2.DisplayName, storageFile2.FileType);
+                        await SendConversionResultAsync(importFile.Path, new string[] { convertedFileUrl }, importMenuClicked, openWithFile, nativeImport, importFile.DisplayName, importFile.FileType);
                     }
                     else if (exitCode == 1)
                     {
-                        PostMessageForImportingStatus("Failed", storageFile2.DisplayName);
+                        PostMessageForImportingStatus("Failed", importFile.DisplayName);
                         Logger.Error(LogManager.GetCallerInfo(), $"Conversion failed: {outputFile}");
                     }
                     else if (exitCode == 2) // password required or wrong password
                     {
-                        PostMessageForImportingStatus("IncorrectPassword", storageFile2.DisplayName);
+                        PostMessageForImportingStatus("IncorrectPassword", importFile.DisplayName);
                         // Waits for the user's answer to the password prompt; closing the popup
                         // returns the sentinel and ends the import here.
                         string pwd = await WaitForPasswordAsync();
                         if (pwd != IsImportPasswordPopUpClosed)
-                            await ImportToPptxConversion(nativeImport, isJson, storageFile2, pwd, importMenuClicked, openWithFile, filePath, isCloudImport);
+                            await ImportToPptxConversion(nativeImport, isJson, importFile, pwd, importMenuClicked, openWithFile, filePath, isCloudImport);
                     }
                     else // 108 native error, or an unexpected exit code
                     {
-                        PostMessageForImportingStatus("Failed", storageFile2.DisplayName);
+                        PostMessageForImportingStatus("Failed", importFile.DisplayName);
                         Logger.Error(LogManager.GetCallerInfo(), $"Native error during conversion ({exitCode}): {outputFile}");
                     }
                 }
@@ -112,9 +112,9 @@ namespace ShowWinUI.ViewModel
                     // with the same name is replaced.
                     await OpenWithFileAsync.CopyAsync(fileAssocFolder, OpenWithFileAsync.Name, NameCollisionOption.ReplaceExisting);
 
-                    var tempUniqueFilename = "https://showWindowsVirtualHostFolderAccess/fileassociate/" + $@"{OpenWithFileAsync.Name}";
+                    var openedFileUrl = "https://showWindowsVirtualHostFolderAccess/fileassociate/" + OpenWithFileAsync.Name;
 
-                    await SendConversionFromOnlineResultAsync(OpenWithFileAsync.Path, tempUniqueFilename, importMenuClicked, openWithFile, nativeImport, OpenWithFileAsync.DisplayName, OpenWithFileAsync.FileType);
+                    await SendConversionFromOnlineResultAsync(OpenWithFileAsync.Path, openedFileUrl, importMenuClicked, openWithFile, nativeImport, OpenWithFileAsync.DisplayName, OpenWithFileAsync.FileType);
                 }
             }
             catch (Exception ex)
@@ -136,7 +136,7 @@ namespace ShowWinUI.ViewModel
         {
             try
             {
-                var webUri = new Uri((uri));
+                var webUri = new Uri(uri);
                 if (webUri.Scheme == Uri.UriSchemeHttps || webUri.Scheme == Uri.UriSchemeHttp)
                     await Windows.System.Launcher.LaunchUriAsync(webUri);
             }
@@ -170,7 +170,7 @@ namespace ShowWinUI.ViewModel
             try
             {
                 // A uri that is already open in a tab is not opened a second time.
-                if (AlreadyOpenedTabChecking((uri)))
+                if (AlreadyOpenedTabChecking(uri))
                     return;
 
                 CreatingTabViewUI();
@@ -183,26 +183,26 @@ namespace ShowWinUI.ViewModel
 
                     var appVersion = Convert.ToString(ShowWinUI.Util.ShowCommonUtil.GetValueFromLocalSettings("APP_Version", null, ""));
 
-                    var uA = sender.CoreWebView2.Settings.UserAgent;
+                    var currentUserAgent = sender.CoreWebView2.Settings.UserAgent;
                     // The app marker is appended only once, so a user agent that already carries
                     // it is left unchanged.
-                    if (uA.Contains("ShowUWP"))
+                    if (currentUserAgent.Contains("ShowUWP"))
                     {
-                        sender.CoreWebView2.Settings.UserAgent = uA;
+                        sender.CoreWebView2.Settings.UserAgent = currentUserAgent;
                     }
                     else
                     {
-                        var prdcts = "";
+                        var newUserAgent = "";
                         if (isStoreBuild)
                         {
                             // Both build types currently get the same user-agent suffix.
-                            prdcts = $"{sender.CoreWebView2.Settings.UserAgent} ShowUWP({appVersion})" + "ShowJRE";
+                            newUserAgent = $"{sender.CoreWebView2.Settings.UserAgent} ShowUWP({appVersion})" + "ShowJRE";
                         }
                         else
                         {
-                            prdcts = $"{sender.CoreWebView2.Settings.UserAgent} ShowUWP({appVersion})" + "ShowJRE";
+                            newUserAgent = $"{sender.CoreWebView2.Settings.UserAgent} ShowUWP({appVersion})" + "ShowJRE";
                         }
-                        sender.CoreWebView2.Settings.UserAgent = prdcts;
+                        sender.CoreWebView2.Settings.UserAgent = newUserAgent;
                     }
 
 
@@ -323,14 +323,14 @@ namespace ShowWinUI.ViewModel
             }
         }
 
-        private async void HandleActivatedFile(string obj)
+        private async void HandleActivatedFile(string filePaths)
         {
             // The activation argument may hold several entries separated by '|'; only the first
             // path is opened. A missing or invalid path is logged here, as a throw out of the
             // async void would end the program.
             try
             {
-                var file = await Windows.Storage.StorageFile.GetFileFromPathAsync(obj.Split('|').FirstOrDefault());
+                var file = await Windows.Storage.StorageFile.GetFileFromPathAsync(filePaths.Split('|').FirstOrDefault());
                 await HandleActivatedFileAsync(file);
             }
             catch (Exception ex)

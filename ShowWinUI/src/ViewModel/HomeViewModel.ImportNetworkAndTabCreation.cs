@@ -109,12 +109,12 @@ namespace ShowWinUI.ViewModel
             // Import results always go to the web view of the first tab. If there is no tab, or
             // the first tab's content is not a Grid holding a WebView2, nothing is sent and no
             // error is raised.
-            var investmentListGrid = TabViewList?.FirstOrDefault()?.DataContent as Microsoft.UI.Xaml.Controls.Grid;
-            var firstWebView2 = investmentListGrid?.Children.FirstOrDefault() as WebView2;
+            var firstTabGrid = TabViewList?.FirstOrDefault()?.DataContent as Microsoft.UI.Xaml.Controls.Grid;
+            var firstWebView2 = firstTabGrid?.Children.FirstOrDefault() as WebView2;
             firstWebView2?.CoreWebView2.PostWebMessageAsJson(jsonValue.ToString());
         }
 
-        async Task SendConversionFromOnlineResultAsync(string filePath,string urls, bool importMenuClicked, bool openWithFile, bool isNativeImport, string fileName, string fileType)
+        async Task SendConversionFromOnlineResultAsync(string filePath,string importFilePath, bool importMenuClicked, bool openWithFile, bool isNativeImport, string fileName, string fileType)
         {        
             var newObject = new JsonObject
             {
@@ -124,7 +124,7 @@ namespace ShowWinUI.ViewModel
                 { "rootDirectoryFilePath", JsonValue.CreateStringValue(filePath)},
                 { "fileName", JsonValue.CreateStringValue(fileName) },
                   { "fileType", JsonValue.CreateStringValue(fileType) },
-                { "importFilePath", JsonValue.CreateStringValue(urls)}
+                { "importFilePath", JsonValue.CreateStringValue(importFilePath)}
 
             };
             var jsonValue = new JsonObject
@@ -133,8 +133,8 @@ namespace ShowWinUI.ViewModel
                 { "data", JsonValue.CreateStringValue(Convert.ToString(newObject))  }
 
             };
-            var investmentListGrid = TabViewList?.FirstOrDefault()?.DataContent as Microsoft.UI.Xaml.Controls.Grid;
-            var firstWebView2 = investmentListGrid?.Children.FirstOrDefault() as WebView2;
+            var firstTabGrid = TabViewList?.FirstOrDefault()?.DataContent as Microsoft.UI.Xaml.Controls.Grid;
+            var firstWebView2 = firstTabGrid?.Children.FirstOrDefault() as WebView2;
             if (firstWebView2 != null)
             {
                 firstWebView2.CoreWebView2.PostWebMessageAsJson(jsonValue.ToString());
@@ -375,7 +375,7 @@ namespace ShowWinUI.ViewModel
                     // While this is true, creatingTabItem takes each tab's selection from the
                     // stored "IsOpened" value instead of selecting the new tab.
                     IsRetrievalData = true;
-                    JArray jArray = JArray.Parse(url_list.ToString());
+                    JArray jArray = JArray.Parse(url_list);
                     int j = 0;
                     foreach (JToken item in jArray)
                     {
@@ -514,16 +514,16 @@ namespace ShowWinUI.ViewModel
                 }
                 else
                 {
-                    var withoutJre = "";
+                    var appUserAgent = "";
                     if (isStoreBuild)
                     {
-                        withoutJre= sender.CoreWebView2.Settings.UserAgent + " ShowUWP(" + appVersion + ")ShowJRE";
+                        appUserAgent= sender.CoreWebView2.Settings.UserAgent + " ShowUWP(" + appVersion + ")ShowJRE";
                     }
                     else
                     {
-                        withoutJre = sender.CoreWebView2.Settings.UserAgent + " ShowUWP(" + appVersion + ")ShowJRE";
+                        appUserAgent = sender.CoreWebView2.Settings.UserAgent + " ShowUWP(" + appVersion + ")ShowJRE";
                     }
-                    sender.CoreWebView2.Settings.UserAgent = withoutJre;
+                    sender.CoreWebView2.Settings.UserAgent = appUserAgent;
                 }
                 sender.CoreWebView2.Settings.IsZoomControlEnabled = false;
                 sender.CoreWebView2.Settings.IsPinchZoomEnabled = false;
@@ -613,8 +613,8 @@ namespace ShowWinUI.ViewModel
                 // follow it.
                 if (this.TabViewList.Count > 0)
                 {
-                    int indexOne = this.TabViewList.Count;
-                    this.TabViewList[indexOne - 1].SeperatorVisibility = Microsoft.UI.Xaml.Visibility.Visible;
+                    int tabCount = this.TabViewList.Count;
+                    this.TabViewList[tabCount - 1].SeperatorVisibility = Microsoft.UI.Xaml.Visibility.Visible;
                 }
                 // The first tab is the home tab. It cannot be closed, hides its header text and
                 // takes its icon color from the app theme. The theme color is used only for

@@ -27,12 +27,10 @@ namespace ShowWinUI.ViewModel
             {
                 if (Utils.StaticBoolean.IsValidJson(Jsondata))
                 {
-                    bool canEnableImportMenu = true;
                     JToken jToken = JObject.Parse(Jsondata)["canEnableImportMenu"];
                     if (jToken != null)
                     {
-                        canEnableImportMenu = Convert.ToBoolean(jToken.ToString());
-                        IsImportOptionEnable = canEnableImportMenu;
+                        IsImportOptionEnable = Convert.ToBoolean(jToken.ToString());
                     }
                 }
             }
@@ -88,7 +86,7 @@ namespace ShowWinUI.ViewModel
             }
             catch(Exception ex)
             {
-                Logger.Error(LogManager.GetCallerInfo(),"Error in HomeViewModel.cs(GlobalPopupVisibility Method: "+ex.Message);
+                Logger.Error(LogManager.GetCallerInfo(),"Error in HomeViewModel.cs(Response_nativeImportPassword Method: "+ex.Message);
             }
         }
         
@@ -340,13 +338,10 @@ namespace ShowWinUI.ViewModel
                 if (StaticBoolean.IsValidJson(Data))
                 {
 
-                    var dataObj = Data;
-
-
                     // Both keys are read before any UI is created. A missing "creatorData" throws
                     // here, so no half-built hidden tab is left behind.
-                    string url = (string)JObject.Parse(dataObj)["url"];
-                    string creatorData = JObject.Parse(dataObj)["creatorData"].ToString();
+                    string url = (string)JObject.Parse(Data)["url"];
+                    string creatorData = JObject.Parse(Data)["creatorData"].ToString();
                     // The UI must exist before the handler is attached, because
                     // HiddenListingPageUIFunctionality subscribes to the HiddenWebView2 instance
                     // made here. Each call replaces the previous hidden grid and view.
@@ -448,7 +443,7 @@ namespace ShowWinUI.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.Error(LogManager.GetCallerInfo(),"Error in HomeViewModel.cs(CreatingTabViewUI Method: "+ex.Message);
+                Logger.Error(LogManager.GetCallerInfo(),"Error in HomeViewModel.cs(CreatingHiddenTabViewUI Method: "+ex.Message);
 
             }
         }

@@ -34,12 +34,11 @@ namespace ShowWinUI.ViewModel
         {
             try
             {
-                var _Host = "";
-                var Zuid = "";
+                var host = "";
+                var receivedZuid = "";
                 var homeTabURL = "";
-                var Action = "Action_login";
                 JObject obj = JObject.Parse(data);
-                JToken host = obj["domain"];
+                JToken hostToken = obj["domain"];
                 JToken ZuidToken = obj["zuid"];
                 JToken supportedfile = obj["supportedFiles"];
                 JToken homeTabURLToken = obj["homeTabURL"];
@@ -47,9 +46,9 @@ namespace ShowWinUI.ViewModel
                 {
                     homeTabURL = homeTabURLToken.ToString();
                 }
-                if (host != null)
+                if (hostToken != null)
                 {
-                    _Host = host.ToString();
+                    host = hostToken.ToString();
                 }
                 // The first sign-in message completes the pending open-with wait with
                 // "homePageLoad". The flag makes this happen only once per instance, and
@@ -61,63 +60,55 @@ namespace ShowWinUI.ViewModel
                 }
                 // Host and homeTabURL are written on every message, even when empty, so a message
                 // without them clears the stored values.
-                ShowCommonUtil.SetValueToLocalSettings("Host", _Host, "");
+                ShowCommonUtil.SetValueToLocalSettings("Host", host, "");
                 ShowCommonUtil.SetValueToLocalSettings("homeTabURL", homeTabURL, "");
                 // The domain-change step runs only for a non-empty host, so a message without a
                 // domain leaves it untouched.
-                if (!string.IsNullOrEmpty(_Host))
+                if (!string.IsNullOrEmpty(host))
                 {
-                    StaticBoolean.DomainChangeIndentifier(_Host, true);
+                    StaticBoolean.DomainChangeIndentifier(host, true);
                 }
                 if (ZuidToken != null)
                 {
-                    Zuid = ZuidToken.ToString();
+                    receivedZuid = ZuidToken.ToString();
                 }
                 if (supportedfile != null)
                 {
-                    string _pres = "";
-                    string images = "";
-                    string Audio = "";
-                    string Video = "";
                     // supportedFiles is re-serialised and parsed again as an object. Each format
                     // key is stored only when present, so keys that are left out keep their
                     // earlier stored values.
                     JObject objs = JObject.Parse(supportedfile.ToString());
                     JToken pres = objs["pres"];
-                    JToken _Images = objs["images"];
-                    JToken _Audio = objs["audio"];
-                    JToken _Video = objs["video"];
+                    JToken images = objs["images"];
+                    JToken audio = objs["audio"];
+                    JToken video = objs["video"];
                     if (pres != null)
 
                     {
-                        _pres = pres.ToString();
-                        ShowCommonUtil.SetValueToLocalSettings("supportedFormatpres", _pres, "");
+                        ShowCommonUtil.SetValueToLocalSettings("supportedFormatpres", pres.ToString(), "");
                     }
-                    if (_Images != null)
+                    if (images != null)
                     {
-                        images = _Images.ToString();
-                        ShowCommonUtil.SetValueToLocalSettings("supportedFormatimages", images, "");
+                        ShowCommonUtil.SetValueToLocalSettings("supportedFormatimages", images.ToString(), "");
                     }
-                    if (_Audio != null)
+                    if (audio != null)
                     {
-                        Audio = _Audio.ToString();
-                        ShowCommonUtil.SetValueToLocalSettings("supportedFormatAudios", Audio, "");
+                        ShowCommonUtil.SetValueToLocalSettings("supportedFormatAudios", audio.ToString(), "");
                     }
-                    if (_Video != null)
+                    if (video != null)
                     {
-                        Video = _Video.ToString();
-                        ShowCommonUtil.SetValueToLocalSettings("supportedFormatVideos", Video, "");
+                        ShowCommonUtil.SetValueToLocalSettings("supportedFormatVideos", video.ToString(), "");
                     }
                 }
-                // zuid is the stored account and Zuid is the one just received. Their comparison
-                // picks one of three branches below.
-                var zuid = Convert.ToString(ShowCommonUtil.GetValueFromLocalSettings("Zuid"));
+                // storedZuid is the stored account and receivedZuid is the one just received. Their
+                // comparison picks one of three branches below.
+                var storedZuid = Convert.ToString(ShowCommonUtil.GetValueFromLocalSettings("Zuid"));
                 isLogOut = false;
                 // A different, real account signed in over a stored one. Recently closed tabs are
                 // cleared, every tab except the first is closed, the first is sent back to this
                 // sender's page, and the new zuid is stored and sent to all remaining foreground
                 // and background tabs. The guest value never triggers this reset.
-                if (!string.IsNullOrEmpty(zuid) && !string.IsNullOrEmpty(Zuid) && Zuid != "offlineGuest" && zuid != Zuid)
+                if (!string.IsNullOrEmpty(storedZuid) && !string.IsNullOrEmpty(receivedZuid) && receivedZuid != "offlineGuest" && storedZuid != receivedZuid)
                 {
                     ShowCommonUtil.ClearRecentlyClosedTabs();
                     var i = 0;
@@ -125,8 +116,8 @@ namespace ShowWinUI.ViewModel
                     // loop.
                     foreach (var tabpage in TabViewList.ToList())
                     {
-                        var webview = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
-                        var web = webview.Children.FirstOrDefault() as WebView2;
+                        var grid = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
+                        var web = grid.Children.FirstOrDefault() as WebView2;
                         // Index 0 is the home tab. It is kept and reloaded, while all later tabs
                         // are closed and removed.
                         if (i == 0)
@@ -142,23 +133,23 @@ namespace ShowWinUI.ViewModel
                     }
                     // The new zuid is saved only after the extra tabs are gone, so the broadcast
                     // below reaches the home tab and the background tabs.
-                    ShowCommonUtil.SetValueToLocalSettings("Zuid", Zuid, "");
+                    ShowCommonUtil.SetValueToLocalSettings("Zuid", receivedZuid, "");
                     foreach (var tabpage in TabViewList.ToList())
                     {
                         var ZuidResponse = new JsonObject();
                         ZuidResponse["operation"] = JsonValue.CreateStringValue("Response_ZuidSetInApp");
-                        ZuidResponse["data"] = JsonValue.CreateStringValue(Zuid);
-                        var webview = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
-                        var web = webview.Children.FirstOrDefault() as WebView2;
+                        ZuidResponse["data"] = JsonValue.CreateStringValue(receivedZuid);
+                        var grid = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
+                        var web = grid.Children.FirstOrDefault() as WebView2;
                         web.CoreWebView2?.PostWebMessageAsJson(ZuidResponse.ToString());
                     }
                     foreach (var tabpage in BackgroundTabViewList.ToList())
                     {
                         var ZuidResponse = new JsonObject();
                         ZuidResponse["operation"] = JsonValue.CreateStringValue("Response_ZuidSetInApp");
-                        ZuidResponse["data"] = JsonValue.CreateStringValue(Zuid);
-                        var webview = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
-                        var web = webview.Children.FirstOrDefault() as WebView2;
+                        ZuidResponse["data"] = JsonValue.CreateStringValue(receivedZuid);
+                        var grid = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
+                        var web = grid.Children.FirstOrDefault() as WebView2;
                         web.CoreWebView2?.PostWebMessageAsJson(ZuidResponse.ToString());
                     }
                 }
@@ -167,19 +158,19 @@ namespace ShowWinUI.ViewModel
                     // The same account signed in again. Only the tabs after the home tab get
                     // Action_login so they refresh their own sign-in state, and the stored zuid is
                     // not rewritten.
-                    if (!string.IsNullOrEmpty(zuid) && !string.IsNullOrEmpty(Zuid) && zuid != "offlineGuest" && zuid == Zuid)
+                    if (!string.IsNullOrEmpty(storedZuid) && !string.IsNullOrEmpty(receivedZuid) && storedZuid != "offlineGuest" && storedZuid == receivedZuid)
                     {
                         var j = 0;
                         foreach (var tabpage in TabViewList.ToList())
                         {
                             if (j != 0)
                             {
-                                var ZuidResponse = new JsonObject();
-                                ZuidResponse["operation"] = JsonValue.CreateStringValue(Action);
-                                ZuidResponse["data"] = JsonValue.CreateStringValue("");
-                                var webview = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
-                                var web = webview.Children.FirstOrDefault() as WebView2;
-                                web.CoreWebView2?.PostWebMessageAsJson(ZuidResponse.ToString());
+                                var loginMessage = new JsonObject();
+                                loginMessage["operation"] = JsonValue.CreateStringValue("Action_login");
+                                loginMessage["data"] = JsonValue.CreateStringValue("");
+                                var grid = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
+                                var web = grid.Children.FirstOrDefault() as WebView2;
+                                web.CoreWebView2?.PostWebMessageAsJson(loginMessage.ToString());
                             }
                             j++;
                         }
@@ -189,23 +180,23 @@ namespace ShowWinUI.ViewModel
                         // This covers everything else: no stored account, an empty incoming zuid,
                         // or a stored guest. The incoming value is stored as it is, even when
                         // empty, and broadcast to all tabs without closing any.
-                        ShowCommonUtil.SetValueToLocalSettings("Zuid", Zuid, "");
+                        ShowCommonUtil.SetValueToLocalSettings("Zuid", receivedZuid, "");
                         foreach (var tabpage in TabViewList.ToList())
                         {
                             var ZuidResponse = new JsonObject();
                             ZuidResponse["operation"] = JsonValue.CreateStringValue("Response_ZuidSetInApp");
-                            ZuidResponse["data"] = JsonValue.CreateStringValue(Zuid);
-                            var webview = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
-                            var web = webview.Children.FirstOrDefault() as WebView2;
+                            ZuidResponse["data"] = JsonValue.CreateStringValue(receivedZuid);
+                            var grid = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
+                            var web = grid.Children.FirstOrDefault() as WebView2;
                             web.CoreWebView2?.PostWebMessageAsJson(ZuidResponse.ToString());
                         }
                         foreach (var tabpage in BackgroundTabViewList.ToList())
                         {
                             var ZuidResponse = new JsonObject();
                             ZuidResponse["operation"] = JsonValue.CreateStringValue("Response_ZuidSetInApp");
-                            ZuidResponse["data"] = JsonValue.CreateStringValue(Zuid);
-                            var webview = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
-                            var web = webview.Children.FirstOrDefault() as WebView2;
+                            ZuidResponse["data"] = JsonValue.CreateStringValue(receivedZuid);
+                            var grid = tabpage.DataContent as Microsoft.UI.Xaml.Controls.Grid;
+                            var web = grid.Children.FirstOrDefault() as WebView2;
                             web.CoreWebView2?.PostWebMessageAsJson(ZuidResponse.ToString());
                         }
                     }
@@ -393,7 +384,7 @@ namespace ShowWinUI.ViewModel
         /// it is. In dark mode every colour is transparent, so the content drawn behind shows
         /// through.
         /// </summary>
-        public void JustTry(string Mode, Microsoft.UI.Xaml.Window window)
+        public void ThemeHeaderTransparent(string Mode, Microsoft.UI.Xaml.Window window)
         {
             try
             {
@@ -432,7 +423,7 @@ namespace ShowWinUI.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeViewModel.cs(ThemeHeader Method: {ex.Message}");
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeViewModel.cs(ThemeHeaderTransparent Method: {ex.Message}");
             }
         }
 
@@ -607,19 +598,19 @@ namespace ShowWinUI.ViewModel
                 // The home tab (index 0) is never closed.
                 if (tabViewModel != null && tabViewModel != TabViewList.FirstOrDefault())
                 {
-                    var webView2 = tabViewModel.DataContent as Microsoft.UI.Xaml.Controls.Grid;
-                    var _webView2 = webView2.Children.FirstOrDefault() as WebView2;
-                    var ZuidResponse = new JsonObject();
-                    ZuidResponse["operation"] = JsonValue.CreateStringValue("Action_beforeUnload");
-                    ZuidResponse["data"] = JsonValue.CreateStringValue("");
-                    _webView2.CoreWebView2.PostWebMessageAsJson(ZuidResponse.ToString());
+                    var grid = tabViewModel.DataContent as Microsoft.UI.Xaml.Controls.Grid;
+                    var webView2 = grid.Children.FirstOrDefault() as WebView2;
+                    var beforeUnloadMessage = new JsonObject();
+                    beforeUnloadMessage["operation"] = JsonValue.CreateStringValue("Action_beforeUnload");
+                    beforeUnloadMessage["data"] = JsonValue.CreateStringValue("");
+                    webView2.CoreWebView2.PostWebMessageAsJson(beforeUnloadMessage.ToString());
                     StartTimer();
                 }
 
             }
             catch (Exception ex)
             {
-                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeView.cs(CloseTab Method: {ex.Message}");
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeViewModel.cs(CloseTab Method: {ex.Message}");
             }
         }
     }

@@ -270,9 +270,9 @@ namespace ShowWinUI.ViewModel
                         {
                             if (tabviewModel.PresentationWindowList != null && tabviewModel.PresentationWindowList.Count>0)
                             {
-                                foreach (PresentationWindow versionWindowModel in tabviewModel.PresentationWindowList)
+                                foreach (PresentationWindow presentationWindowModel in tabviewModel.PresentationWindowList)
                                 {
-                                    var appWindow = versionWindowModel.CurrentWindow as Window;
+                                    var appWindow = presentationWindowModel.CurrentWindow as Window;
                                     if (appWindow != null)
                                     {
                                         if (appWindow.Content as Frame != null && (appWindow.Content as Frame).Content != null)
@@ -391,7 +391,7 @@ namespace ShowWinUI.ViewModel
                     if (uuidToken != null)
                     {
                         uuidString = uuidToken.ToString();
-                        obj["uuid"] = JsonValue.CreateStringValue(uuidString.ToString());
+                        obj["uuid"] = JsonValue.CreateStringValue(uuidString);
                     }
                     // The request must carry a "keys" array. Without it the dynamic access throws,
                     // and no reply is posted.
@@ -458,7 +458,7 @@ namespace ShowWinUI.ViewModel
             {
                 // Counts the position of the tab being examined. It must match the index in
                 // TabViewList for the selected index to be correct.
-                int tabViewId = 0;
+                int tabIndex = 0;
 
                 // to get current selected tab id
                 foreach (var source in TabViewList.ToList())
@@ -469,14 +469,14 @@ namespace ShowWinUI.ViewModel
                         {
                             // Stepping forward from any tab before the last selects the following
                             // tab.
-                            if (TabViewList.Count - 1 > tabViewId)
+                            if (TabViewList.Count - 1 > tabIndex)
                             {
-                                TabSelectedIndex =   tabViewId + 1;
+                                TabSelectedIndex =   tabIndex + 1;
                                 break;
                             }
-                            else if (TabViewList.Count - 1 < tabViewId)
+                            else if (TabViewList.Count - 1 < tabIndex)
                             {
-                                tabViewId++;
+                                tabIndex++;
                                 continue;
                             }
                             else
@@ -492,12 +492,12 @@ namespace ShowWinUI.ViewModel
                         else if (param == "ShowPrevious")
                         {
                             // Stepping back from any tab after the first selects the previous tab.
-                            if (tabViewId > 0)
+                            if (tabIndex > 0)
                             {
-                                TabSelectedIndex = tabViewId - 1;
+                                TabSelectedIndex = tabIndex - 1;
                                 break;
                             }
-                            else if (tabViewId == 0)
+                            else if (tabIndex == 0)
                             {
                                 // Stepping back from the first tab wraps to the last tab.
                                 TabSelectedIndex = TabViewList.Count - 1;
@@ -508,7 +508,7 @@ namespace ShowWinUI.ViewModel
 
                     // The position is advanced for each unselected tab. An unknown param or a list
                     // with no selected tab leaves TabSelectedIndex unchanged.
-                    tabViewId++;
+                    tabIndex++;
 
                 }
 

@@ -135,8 +135,7 @@ namespace ShowWinUI.ViewModel
             {
                 string parsedUrl = StaticStrings.ExtractText(url);
                 PrimaryUrl = parsedUrl;
-                bool alreadyOpenedTabChecking = AlreadyOpenedTabChecking(parsedUrl);
-                if (alreadyOpenedTabChecking == true)
+                if (AlreadyOpenedTabChecking(parsedUrl) == true)
                     return;
                 CreatingTabViewUI();
                 ListingPageUIFunctionality();
@@ -249,25 +248,25 @@ namespace ShowWinUI.ViewModel
                 string subdomain = "";
                 string thirdpart = "";
                 string fourthpart = "";
-                int d = 0;
+                int partIndex = 0;
                 foreach (var s in parts)
                 {
-                    if (d == 0)
+                    if (partIndex == 0)
                     {
                         if (s.Length > 0)
                             subdomain = s;
                     }
-                    if (d == 1)
+                    if (partIndex == 1)
                     {
                         if (s.Length > 0)
                             thirdpart = s;
                     }
-                    if (d == 2)
+                    if (partIndex == 2)
                     {
                         if (s.Length > 0)
                             fourthpart = s;
                     }
-                    d++;
+                    partIndex++;
                 }
                 return Tuple.Create(subdomain, thirdpart, fourthpart);
             }
@@ -296,41 +295,41 @@ namespace ShowWinUI.ViewModel
                 {
                     IsAddButtonEnable = true;
                 }
-                int index1 = 0;
+                int tabIndex = 0;
                 foreach (var TabViewModel in TabViewList)
                 {
                     var firstGrid = TabViewModel.DataContent as Grid;
                     var vmgridChild = firstGrid.Children;
                     var firstWebView2 = vmgridChild.FirstOrDefault() as WebView2;
                     // Tabs whose web view has not finished core initialisation are skipped, but
-                    // index1 still advances so TabSelectedIndex stays aligned with TabViewList
+                    // tabIndex still advances so TabSelectedIndex stays aligned with TabViewList
                     // positions.
                     if (firstWebView2 != null && firstWebView2.CoreWebView2 != null)
                     {
                         var compairingUrlData = UrlSeperation(firstWebView2.CoreWebView2.Source);
                         if (SubDomain == compairingUrlData.Item1 && thirdpart == compairingUrlData.Item2 && fourthpart == compairingUrlData.Item3)
                         {
-                            foreach (var TabViewModel1 in TabViewList)
+                            foreach (var tab in TabViewList)
                             {
-                                TabViewModel1.IsSelected = false;
+                                tab.IsSelected = false;
                             }
                             TabViewModel.IsSelected = true;
-                            TabSelectedIndex = index1;
+                            TabSelectedIndex = tabIndex;
                             return true;
                         }
                         else if (SubDomain.Contains("home"))
                         {
-                            foreach (var TabViewModel1 in TabViewList)
+                            foreach (var tab in TabViewList)
                             {
-                                TabViewModel1.IsSelected = false;
+                                tab.IsSelected = false;
                             }
                             TabViewModel.IsSelected = true;
                             firstWebView2.CoreWebView2.Navigate(Url);
-                            TabSelectedIndex = index1;
+                            TabSelectedIndex = tabIndex;
                             return true;
                         }
                     }
-                    index1++;
+                    tabIndex++;
                 }
                 // Returning false tells newTab_WM to build a new tab. An exception inside the
                 // search also returns false, so an error leads to a new tab rather than reuse.
@@ -345,7 +344,7 @@ namespace ShowWinUI.ViewModel
 
         /// <summary>
         /// The event is always marked handled, so WebView2 never opens its own window. Window names
-        /// beginning "show_new_window_" open themed child windows, other "show_" names become tabs,
+        /// containing "show_new_window_" open themed child windows, other "show_" names become tabs,
         /// and anything else goes to the system browser.
         /// </summary>
         private void CoreWebView2_NewWindowRequested(CoreWebView2 sender, CoreWebView2NewWindowRequestedEventArgs args)

@@ -64,8 +64,8 @@ namespace ShowWinUI.ViewModel
                             // Each tab's content is taken to be a Grid whose first child is the
                             // WebView2; any other layout throws here, and the catch then stops the
                             // exit. A tab never shown has no CoreWebView2 yet: its Url is saved.
-                            var WebView = ((tabObj.DataContent as Grid).Children).FirstOrDefault() as WebView2;
-                            var url = WebView?.CoreWebView2?.Source ?? tabObj.Url;
+                            var webView = ((tabObj.DataContent as Grid).Children).FirstOrDefault() as WebView2;
+                            var url = webView?.CoreWebView2?.Source ?? tabObj.Url;
 
                             // A tab showing the offline page would be restored to that page, so
                             // its last saved address is stored instead.
@@ -73,19 +73,19 @@ namespace ShowWinUI.ViewModel
                             {
                                 url = tabObj.LastSavedUrl;
                             }
-                            var urlList_ = JsonConvert.SerializeObject(new LastSavedTabViewList
+                            var tabEntryJson = JsonConvert.SerializeObject(new LastSavedTabViewList
                             {
                                 Url = url,
                                 IsOpened = tabObj.IsSelected,
-                                Zuid = userZuid.ToString()
+                                Zuid = userZuid
                             });
-                            urlList.Add(urlList_);
+                            urlList.Add(tabEntryJson);
                         }
                         // Each entry is parsed back into an object so the list serializes as one
                         // JSON array rather than an array of JSON strings.
-                        foreach (string url_ in urlList)
+                        foreach (string tabEntryJson in urlList)
                         {
-                            var urlObj = JsonConvert.DeserializeObject(url_);
+                            var urlObj = JsonConvert.DeserializeObject(tabEntryJson);
                             objUrlLists.Add(urlObj);
                         }
                         string urlLists = "";
@@ -114,10 +114,10 @@ namespace ShowWinUI.ViewModel
                 // read while saving.
                 foreach (var item in TabViewList)
                 {
-                    var WebView = ((item.DataContent as Grid).Children).FirstOrDefault() as WebView2;
-                    if (WebView != null)
+                    var webView = ((item.DataContent as Grid).Children).FirstOrDefault() as WebView2;
+                    if (webView != null)
                     {
-                        WebView?.Close();
+                        webView?.Close();
                     }
                 }
                 if (LoginPage != null)
@@ -139,19 +139,18 @@ namespace ShowWinUI.ViewModel
         }
         /// <summary>
         /// Creates the working folders under local app data, or opens them if they already exist.
-        /// The returned tuple holds fileassociate, pptxConversion and temDataDirectory; the names
-        /// of its elements do not match these folders.
+        /// The returned tuple holds fileassociate, pptxConversion and temDataDirectory.
         /// </summary>
-        private async Task<(StorageFolder appLocalData, StorageFolder fileassocitation, StorageFolder converpptx)> WebViewInit()
+        private async Task<(StorageFolder fileAssociateFolder, StorageFolder pptxConversionFolder, StorageFolder temDataFolder)> PrepareTempFoldersAsync()
         {
-            StorageFolder appLocalData;
-            StorageFolder fileassocitation;
-            StorageFolder converpptx;
-            appLocalData = await ApplicationData.Current.LocalFolder.CreateFolderAsync("webViewTemdata", CreationCollisionOption.OpenIfExists);
-            fileassocitation = await appLocalData.CreateFolderAsync("fileassociate", CreationCollisionOption.OpenIfExists);
-            converpptx = await appLocalData.CreateFolderAsync("pptxConversion", CreationCollisionOption.OpenIfExists);
-            var temDataDirectory = await appLocalData.CreateFolderAsync("temDataDirectory", CreationCollisionOption.OpenIfExists);
-            return (fileassocitation, converpptx, temDataDirectory);
+            StorageFolder webViewTemDataFolder;
+            StorageFolder fileAssociateFolder;
+            StorageFolder pptxConversionFolder;
+            webViewTemDataFolder = await ApplicationData.Current.LocalFolder.CreateFolderAsync("webViewTemdata", CreationCollisionOption.OpenIfExists);
+            fileAssociateFolder = await webViewTemDataFolder.CreateFolderAsync("fileassociate", CreationCollisionOption.OpenIfExists);
+            pptxConversionFolder = await webViewTemDataFolder.CreateFolderAsync("pptxConversion", CreationCollisionOption.OpenIfExists);
+            var temDataFolder = await webViewTemDataFolder.CreateFolderAsync("temDataDirectory", CreationCollisionOption.OpenIfExists);
+            return (fileAssociateFolder, pptxConversionFolder, temDataFolder);
         }
         /// <summary>
         /// Handles the page's answer to a tab close. A non-empty leave message asks the user first,
@@ -226,9 +225,9 @@ namespace ShowWinUI.ViewModel
                 obj["operation"] = JsonValue.CreateStringValue("Response_readedFile");
                 obj["key"] = JsonValue.CreateStringValue(key);
                 obj["value"] = JsonValue.CreateStringValue("");
-                var File_folder = ApplicationData.Current.LocalFolder;
-                var Send_file = "WebViewCache.txt";
-                var file = await (await File_folder.TryGetItemAsync("webViewTemdata") as StorageFolder).TryGetItemAsync(Send_file) as StorageFile;
+                var localFolder = ApplicationData.Current.LocalFolder;
+                var cacheFileName = "WebViewCache.txt";
+                var file = await (await localFolder.TryGetItemAsync("webViewTemdata") as StorageFolder).TryGetItemAsync(cacheFileName) as StorageFile;
 
                 if (file == null)
                 {
@@ -251,7 +250,7 @@ namespace ShowWinUI.ViewModel
                     }
                 }
                 obj = null;
-                Send_file = null;
+                cacheFileName = null;
             }
             catch (Exception ex)
             {

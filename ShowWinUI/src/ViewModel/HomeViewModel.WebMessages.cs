@@ -209,9 +209,7 @@ namespace ShowWinUI.ViewModel
                 {
                     var grid = myfirsttab.DataContent as Grid;
                     var webview = grid.Children.FirstOrDefault() as WebView2;
-                    var datacontext = webview.CoreWebView2.Source;
-
-                    if (datacontext == sender.Source)
+                    if (webview.CoreWebView2.Source == sender.Source)
                     {
                         myfirsttab.HeaderName = "Home";
                         if (myfirsttab.IsSelected)
@@ -236,9 +234,7 @@ namespace ShowWinUI.ViewModel
         {
             try
             {
-                string webEventSource = args.TryGetWebMessageAsString();
-
-                MessageReceived(webEventSource, sender);
+                MessageReceived(args.TryGetWebMessageAsString(), sender);
             }
             catch (Exception ex)
             {
@@ -270,7 +266,7 @@ namespace ShowWinUI.ViewModel
                             if (webview.CoreWebView2?.Source == sender.Source)
                             {
                                 tabNativeData["TabId"] = JsonValue.CreateStringValue(item.TabId.ToString());
-                                tabNativeData["childWindowId"] = JsonValue.CreateStringValue(Convert.ToString(""));
+                                tabNativeData["childWindowId"] = JsonValue.CreateStringValue("");
                                 sender.PostWebMessageAsJson(jsonObject.ToString());
                             }
                         }
@@ -313,19 +309,19 @@ namespace ShowWinUI.ViewModel
                             }
                         }
 
-                        foreach (var res in item.TwitterWindowList)
+                        foreach (var twitterWindow in item.TwitterWindowList)
                         {
-                            var window = res.CurrentWindow;
+                            var window = twitterWindow.CurrentWindow;
                             if (window != null)
                             {
                                 var frame = window.Content as Frame;
                                 if (frame != null && frame.Content != null)
                                 {
-                                    var responseWindowContent = frame.Content as AppWindowPage;
-                                    if (responseWindowContent.appWindowViewModel.WebView2?.CoreWebView2?.Source == sender.Source)
+                                    var childWindowContent = frame.Content as AppWindowPage;
+                                    if (childWindowContent.appWindowViewModel.WebView2?.CoreWebView2?.Source == sender.Source)
                                     {
                                         tabNativeData["TabId"] = JsonValue.CreateStringValue(item.TabId.ToString());
-                                        tabNativeData["childWindowId"] = JsonValue.CreateStringValue(Convert.ToString(responseWindowContent.appWindowViewModel.ChildWindowId));
+                                        tabNativeData["childWindowId"] = JsonValue.CreateStringValue(Convert.ToString(childWindowContent.appWindowViewModel.ChildWindowId));
                                         sender.PostWebMessageAsJson(jsonObject.ToString());
                                     }
                                 }
@@ -345,7 +341,7 @@ namespace ShowWinUI.ViewModel
                             if (webview.CoreWebView2?.Source == sender.Source)
                             {
                                 tabNativeData["TabId"] = JsonValue.CreateStringValue(item.TabId.ToString());
-                                tabNativeData["childWindowId"] = JsonValue.CreateStringValue(Convert.ToString(""));
+                                tabNativeData["childWindowId"] = JsonValue.CreateStringValue("");
                                 sender.PostWebMessageAsJson(jsonObject.ToString());
                             }
                         }
@@ -549,7 +545,7 @@ namespace ShowWinUI.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(writeFile Method: " + ex.Message);
+                Logger.Error(LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(readAndWriteFile Method: " + ex.Message);
             }
             finally
             {
