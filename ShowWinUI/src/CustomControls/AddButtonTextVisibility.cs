@@ -17,13 +17,13 @@ namespace ShowWinUI.CustomControls
         /// <summary>
         /// Only applies to TabView; the accessor types restrict attaching to other elements.
         /// </summary>
-        public static Visibility GetVisibilityButton(TabView tabViewItem)
+        public static Visibility GetVisibilityButton(TabView tabView)
         {
-            return (Visibility)tabViewItem.GetValue(AddButtonTextVisibilityProperty);
+            return (Visibility)tabView.GetValue(AddButtonTextVisibilityProperty);
         }
-        public static void SetVisibilityButton(TabView tabViewItem, Visibility value)
+        public static void SetVisibilityButton(TabView tabView, Visibility value)
         {
-            tabViewItem.SetValue(AddButtonTextVisibilityProperty, value);
+            tabView.SetValue(AddButtonTextVisibilityProperty, value);
         }
 
     }

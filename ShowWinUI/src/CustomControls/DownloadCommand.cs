@@ -20,16 +20,16 @@ namespace ShowWinUI.CustomControls
         /// Callers must check for null before executing, since no default command is registered.
         /// </summary>
         public static System.Windows.Input.ICommand GetDownloadClick(
-          Microsoft.UI.Xaml.Controls.TabView tabViewItem)
+          Microsoft.UI.Xaml.Controls.TabView tabView)
         {
             return (System.Windows.Input.ICommand)
-              tabViewItem.GetValue(DownloadCommandProperty);
+              tabView.GetValue(DownloadCommandProperty);
         }
 
         public static void SetDownloadClick(
-          Microsoft.UI.Xaml.Controls.TabView tabViewItem, ICommand value)
+          Microsoft.UI.Xaml.Controls.TabView tabView, ICommand value)
         {
-            tabViewItem.SetValue(DownloadCommandProperty, value);
+            tabView.SetValue(DownloadCommandProperty, value);
         }
     }
 }

@@ -10,14 +10,14 @@ namespace ShowWinUI.CustomControls
     {
         public static readonly DependencyProperty TabViewImageContentProperty = DependencyProperty.RegisterAttached("TabViewImageContentItem", typeof(object), typeof(TabViewImageContent), new PropertyMetadata(null));
 
-        public static object GetTabViewImageContentItem(TabViewItem tabView)
+        public static object GetTabViewImageContentItem(TabViewItem tabViewItem)
         {
-            return tabView.GetValue(TabViewImageContentProperty);
+            return tabViewItem.GetValue(TabViewImageContentProperty);
         }
 
-        public static void SetTabViewImageContentItem(TabViewItem tabView, object value)
+        public static void SetTabViewImageContentItem(TabViewItem tabViewItem, object value)
         {
-            tabView.SetValue(TabViewImageContentProperty, value);
+            tabViewItem.SetValue(TabViewImageContentProperty, value);
         }
     }
 }

@@ -15,16 +15,15 @@ namespace ShowWinUI.CustomControls
             DependencyProperty.RegisterAttached("HeaderVisibility", typeof(Visibility), typeof(TopBarHeaderVisibility), new PropertyMetadata(Visibility.Visible));
 
         // Getter for the attached property top bar header visibility
-        public static Visibility GetHeaderVisibility(TabView tabViewItem)
+        public static Visibility GetHeaderVisibility(TabView tabView)
         {
-            // The parameter is a TabView despite its name.
-            return (Visibility)tabViewItem.GetValue(TopBarHeaderVisibilityProperty);
+            return (Visibility)tabView.GetValue(TopBarHeaderVisibilityProperty);
         }
 
         // Setter for the attached property top bar header visibility
-        public static void SetHeaderVisibility(TabView tabViewItem, Visibility value)
+        public static void SetHeaderVisibility(TabView tabView, Visibility value)
         {
-            tabViewItem.SetValue(TopBarHeaderVisibilityProperty, value);
+            tabView.SetValue(TopBarHeaderVisibilityProperty, value);
         }
     }
 }

@@ -5,8 +5,8 @@ namespace ShowWinUI.FileAssociateUtils
     public interface IFileReceiver
     {
         /// <summary>
-        /// Receives the activation arguments, not bare paths, despite the parameter name.
+        /// Receives the activation arguments, not bare paths.
         /// </summary>
-        void ReceiveFiles(FileActivatedEventArgs filePaths);
+        void ReceiveFiles(FileActivatedEventArgs fileArgs);
     }
 }

@@ -120,7 +120,7 @@ namespace ShowWinUI.HostObjectModel
                 jsonResult["FilePath"] = JsonValue.CreateStringValue("");
                 jsonResult["File"] = JsonValue.CreateStringValue("");
 
-                var items = "";
+                var itemCount = "";
                 DataPackageView dataPackageView = Clipboard.GetContent();
 
                 if (dataPackageView.Contains(StandardDataFormats.StorageItems))
@@ -129,7 +129,7 @@ namespace ShowWinUI.HostObjectModel
                     var storageItems = dataPackageView.GetStorageItemsAsync();
                     // Count of all storage items on the clipboard, images or not, returned as a
                     // string.
-                    items = Convert.ToString(storageItems.AsTask().Result.Count);
+                    itemCount = Convert.ToString(storageItems.AsTask().Result.Count);
                     int loopCount = 0;
                     foreach (IStorageItem item in storageItems.AsTask().Result)
                     {
@@ -165,7 +165,7 @@ namespace ShowWinUI.HostObjectModel
 
                             jsonResult = new JsonObject();
                             jsonResult["IsValid"] = JsonValue.CreateBooleanValue(true);
-                            jsonResult["itemsLength"] = JsonValue.CreateStringValue(items);
+                            jsonResult["itemsLength"] = JsonValue.CreateStringValue(itemCount);
 
                             jsonResult["FileName"] = JsonValue.CreateStringValue(fileName);
                             jsonResult["FileExtension"] = JsonValue.CreateStringValue(fileExtension);
@@ -181,7 +181,7 @@ namespace ShowWinUI.HostObjectModel
                 }
                 // Reached when no image file was found; IsValid stays false but the item count is
                 // still reported.
-                jsonResult["itemsLength"] = JsonValue.CreateStringValue(items);
+                jsonResult["itemsLength"] = JsonValue.CreateStringValue(itemCount);
                 return jsonResult.ToString();
             }
             catch
@@ -257,7 +257,7 @@ namespace ShowWinUI.HostObjectModel
 
                         // The return value is discarded here; the JSON File field carries the raw
                         // clipboard HTML, not the extracted part.
-                        SeparateImagesAndTextFromHTMLAsync(klipboardHTMLContent);
+                        ExtractHtmlElement(klipboardHTMLContent);
 
                         jsonResult["IsValid"] = JsonValue.CreateBooleanValue(true);
                         jsonResult["itemsLength"] = JsonValue.CreateStringValue("");
@@ -340,7 +340,7 @@ namespace ShowWinUI.HostObjectModel
                     klipboardHTMLContent = dataPackageView.GetHtmlFormatAsync().AsTask().Result;
                     if (klipboardHTMLContent != null)
                     {
-                        return SeparateImagesAndTextFromHTMLAsync(klipboardHTMLContent);
+                        return ExtractHtmlElement(klipboardHTMLContent);
                     }
                 }
                 return klipboardHTMLContent;
@@ -381,14 +381,13 @@ namespace ShowWinUI.HostObjectModel
 
         }
         /// <summary>
-        /// Runs synchronously despite its name.
+        /// Keeps only the first html element of the clipboard HTML.
         /// </summary>
-        private string SeparateImagesAndTextFromHTMLAsync(string htmlContent)
+        private string ExtractHtmlElement(string htmlContent)
         {
             try
             {
                 string textContent = string.Empty;
-                List<Uri> imageUris = new List<Uri>();
 
                 // Extract the content between the first <html> and </html> tags
                 string pattern = @"<html.*?>(.*?)<\/html>";

@@ -22,11 +22,11 @@ namespace ShowWinUI.JavaUtils
             try
             {
                 string jreFolderPath = Path.Combine(Package.Current.InstalledLocation.Path, "Java", "jre");
-                string jreFolder = Path.Combine(Package.Current.InstalledLocation.Path, "Java");
+                string javaFolder = Path.Combine(Package.Current.InstalledLocation.Path, "Java");
                 string javaExePath = Path.Combine(jreFolderPath, "bin", "java.exe");
                 // The working directory is the "root" folder, because the relative class path
                 // ".\lib\*" is resolved against it.
-                string rootPath = Path.Combine(jreFolder, "root");
+                string rootPath = Path.Combine(javaFolder, "root");
                 // The initial value is always overwritten below; only "JSON" or "PROTO" is ever
                 // passed.
                 string format = "PROTO;";
@@ -96,9 +96,9 @@ namespace ShowWinUI.JavaUtils
             try
             {
                 string jreFolderPath = Path.Combine(Package.Current.InstalledLocation.Path, "Java", "jre");
-                string jreFolder = Path.Combine(Package.Current.InstalledLocation.Path, "Java");
+                string javaFolder = Path.Combine(Package.Current.InstalledLocation.Path, "Java");
                 string javaExePath = Path.Combine(jreFolderPath, "bin", "java.exe");
-                string rootPath = Path.Combine(jreFolder, "root");
+                string rootPath = Path.Combine(javaFolder, "root");
                 var arguments = new List<string>
                 {
                     "-cp", ".\\lib\\*", "com.evdeza.show.server.preview.MobilePreview",

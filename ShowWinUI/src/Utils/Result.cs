@@ -98,9 +98,8 @@ namespace ShowWinUI.Utils
         /// <returns>A successful result.</returns>
         public static new Result<T> Ok(T result = default)
         {
-            // The string casts make the two nulls bind to message and description, so this
-            // delegates to the three-parameter overload with the value last.
-            return Result<T>.Ok((string)null, (string)null, result);
+            // Delegates to the three-parameter overload with the value last.
+            return Result<T>.Ok(null, null, result);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace ShowWinUI.Utils
             }
             catch (JsonReaderException ex)
             {
-                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeViewModel.cs(IsValidJson Method: " + ex.Message);
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in StaticBoolean.cs(IsValidJson Method: " + ex.Message);
                 return false;
             }
         }
@@ -59,7 +59,7 @@ namespace ShowWinUI.Utils
             }
             catch(UriFormatException ex)
             {
-                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeViewModel.cs(DomainChangeIndentifier Method: " + ex.Message);
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in StaticBoolean.cs(DomainChangeIndentifier Method: " + ex.Message);
                 return "Error in Domain";
             }
             

@@ -81,7 +81,7 @@ namespace ShowWinUI.Utils
             }
             catch(Exception ex)
             {
-                Logger.Error(LogManager.GetCallerInfo(), $"Error in HomeViewModel.cs(UrlSeperation Method: " + ex.Message);
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in StaticStrings.cs(MultiWindowUrlSeperation Method: " + ex.Message);
                 return Tuple.Create("","","","","");
             }
 
@@ -197,8 +197,7 @@ namespace ShowWinUI.Utils
                     HttpResponseMessage response = await client.GetAsync(apiUrl);
                     response.EnsureSuccessStatusCode(); // Throw an exception if the API call was unsuccessful
 
-                    var responseBody = await response.Content.ReadAsStringAsync();
-                    return responseBody;
+                    return await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception ex)

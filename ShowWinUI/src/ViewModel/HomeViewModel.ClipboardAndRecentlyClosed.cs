@@ -92,7 +92,7 @@ namespace ShowWinUI.ViewModel
 
                                 if (!string.IsNullOrEmpty(html))
                                 {
-                                    htmlContent = SeparateImagesAndTextFromHTMLAsync(html);
+                                    htmlContent = ExtractHtmlElement(html);
                                 }
                             }
 
@@ -256,7 +256,7 @@ namespace ShowWinUI.ViewModel
         /// attributes on the opening tag. Returns an empty string when no such pair exists, and the
         /// input unchanged if the match throws.
         /// </summary>
-        private string SeparateImagesAndTextFromHTMLAsync(string htmlContent)
+        private string ExtractHtmlElement(string htmlContent)
         {
             try
             {
@@ -282,7 +282,7 @@ namespace ShowWinUI.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.Error(Evdeza.Logging.LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(SeparateImagesAndTextFromHTMLAsync Method: " + ex.Message);
+                Logger.Error(Evdeza.Logging.LogManager.GetCallerInfo(), "Error in HomeViewModel.cs(ExtractHtmlElement Method: " + ex.Message);
                 return htmlContent;
             }
         }
