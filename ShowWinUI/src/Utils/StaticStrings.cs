@@ -39,8 +39,8 @@ namespace ShowWinUI.Utils
             try
             {
                 Uri uri = new Uri(Url);
-                string host = uri.Scheme;
-                string port = uri.Host;
+                string scheme = uri.Scheme;
+                string host = uri.Host;
 
                 // Extract desired components
                 string[] pathComponents = uri.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
@@ -169,7 +169,7 @@ namespace ShowWinUI.Utils
             }
             catch (Exception ex)
             {
-                Logger.Error(LogManager.GetCallerInfo(), $"Error in StaticStrings.cs(Tracing Method: " + ex.Message);
+                Logger.Error(LogManager.GetCallerInfo(), $"Error in StaticStrings.cs(Trace Method: " + ex.Message);
             }
         }
 
