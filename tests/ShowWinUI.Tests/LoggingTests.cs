@@ -30,7 +30,7 @@ namespace ShowWinUI.Tests
         [Fact]
         public void GetCallerInfo_TakesClassBeforeFirstDotOfWindowsPath()
         {
-            CallerInfo info = LogManager.GetCallerInfo("Load", @"C:\x\HomeViewModel.10.cs", 10);
+            CallerInfo info = LogManager.GetCallerInfo("Load", @"C:\x\HomeViewModel.WebMessages.cs", 10);
 
             Assert.Equal("HomeViewModel", info.ClassName);
         }

@@ -13,7 +13,7 @@ namespace Evdeza.Logging.Util
             MethodName = methodName ?? string.Empty;
             FilePath = filePath ?? string.Empty;
             LineNumber = lineNumber;
-            // The class is named after its file: "HomeViewModel.10.cs" and "HomeView.xaml.cs"
+            // The class is named after its file: "HomeViewModel.WebMessages.cs" and "HomeView.xaml.cs"
             // both hold pieces of the class before the first dot. The path may come from a
             // Windows build, so both separators are split on.
             string fileName = FilePath.Substring(FilePath.LastIndexOfAny(new[] { '/', '\\' }) + 1);

@@ -108,7 +108,7 @@ namespace Evdeza.Logging.Logger
         /// <param name="ex">
         /// Exception whose stack needs to be output the configured log output.
         /// </param>
-        [System.Obsolete("Use ILogger.Debug(CallerInfo, Exception) method which will include Caller details when enabled", false)]
+        [System.Obsolete("Use ILogger.PrintStackTrace(CallerInfo, Exception) method which will include Caller details when enabled", false)]
         void PrintStackTrace(System.Exception ex);
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Evdeza.Logging.Logger
         /// Variable length array of tokens which will be substituted
         /// accordingly in the <c>msg</c> above.
         /// </param>
-        [System.Obsolete("Use ILogger.Debug(CallerInfo, Exception, string, params object[]) method which will include Caller details when enabled", false)]
+        [System.Obsolete("Use ILogger.PrintStackTrace(CallerInfo, Exception, string, params object[]) method which will include Caller details when enabled", false)]
         void PrintStackTrace(System.Exception ex, string msg, params object[] formattingValues);
 
         /// <summary>

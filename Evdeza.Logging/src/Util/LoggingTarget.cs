@@ -14,9 +14,11 @@ namespace Evdeza.Logging.Util
         /// Buffered write out to log file
         /// </summary>
         File = 1
-    };    /// <summary>
-          /// Performance Log Trace position (i.e) start or end of function call
-          /// </summary>
+    }
+
+    /// <summary>
+    /// Performance Log Trace position (i.e) start or end of function call
+    /// </summary>
     public enum PerformanceTrace
     {
         /// <summary>
